@@ -591,6 +591,10 @@ namespace LizardCustomizer
                     }
                 }
             }
+            for (int i = 0; i < tileConnectionResistanceList.Count; i++)
+            {
+                template.pathingPreferencesConnections[(int)tileConnectionResistanceList[i].movementType] = tileConnectionResistanceList[i].cost;
+            }
             
             return breedParams;
         }
@@ -864,6 +868,7 @@ namespace LizardCustomizer
                 config.hueMaxDeviationValue = 0.08f;
                 config.lightnessBaseValue = 0.5f;
                 config.lightnessCurve = 0.1f;
+                config.tongueType = 3;
 
                 config.meatPoints = 5;
             }

@@ -108,9 +108,9 @@ namespace LizardCustomizer
             On.CreatureSymbol.ColorOfCreature += new On.CreatureSymbol.hook_ColorOfCreature(DSSSpriteColor);
             On.Menu.MainMenu.ctor += new On.Menu.MainMenu.hook_ctor(MainMenuCtor);
 
-            // hasEnumExtender is set only in TestForOtherMods, which is called from the Start
-            // hook. If nothing has set it earlier, it is still false here and the NewLizards hooks
-            // are not applied.
+            // The other mods are detected here already, so that the NewLizards hooks are applied
+            // when Enum Extender is loaded. The Start hook detects them again at game start.
+            TestForOtherMods();
             if (hasEnumExtender) { NewLizards.ApplyHooks(); }
             Sandbox.Apply();
             LizardHooks.Apply();
@@ -415,6 +415,22 @@ namespace LizardCustomizer
                         DataManager.configged[j].relationshipMeToItIntensity = holderMeToItIntensity;
                         DataManager.configged[j].relationshipItToMeType = holderItToMeType;
                         DataManager.configged[j].relationshipItToMeIntensity = holderItToMeIntensity;
+                    }
+
+                    // Each named row is written back into the game on both sides: this lizard's view of
+                    // the other creature, and the other creature's view of this lizard. Rows whose name
+                    // matches no template are skipped.
+                    for (int k = 0; k < DataManager.configged[j].relationshipWithType.Length; k++)
+                    {
+                        for (int nx = 0; nx < StaticWorld.creatureTemplates.Length; nx++)
+                        {
+                            if (StaticWorld.creatureTemplates[nx].type.ToString() == DataManager.configged[j].relationshipWithType[k])
+                            {
+                                StaticWorld.creatureTemplates[i].relationships[nx] = new CreatureTemplate.Relationship((CreatureTemplate.Relationship.Type)DataManager.configged[j].relationshipMeToItType[k], DataManager.configged[j].relationshipMeToItIntensity[k]);
+                                StaticWorld.creatureTemplates[nx].relationships[i] = new CreatureTemplate.Relationship((CreatureTemplate.Relationship.Type)DataManager.configged[j].relationshipItToMeType[k], DataManager.configged[j].relationshipItToMeIntensity[k]);
+                                break;
+                            }
+                        }
                     }
                 }
             }

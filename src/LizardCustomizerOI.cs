@@ -1895,7 +1895,6 @@ namespace LizardCustomizer
 
             // num2 only counts entries whose name matches a live creature template, so rows are
             // filled in order from the top. Saved names with no matching template are skipped.
-            // Note that the arrays are still read at num2, not at i.
             int num2 = 0;
             for (int i = 0; i < DataManager.configged[index].relationshipWithType.Length; i++)
             {
@@ -1903,27 +1902,27 @@ namespace LizardCustomizer
                 {
                     if (StaticWorld.creatureTemplates[j].type.ToString() == DataManager.configged[index].relationshipWithType[i])
                     {
-                        relationships[num2].withTypeLabel.text = DataManager.configged[index].relationshipWithType[num2];
+                        relationships[num2].withTypeLabel.text = DataManager.configged[index].relationshipWithType[i];
 
                         for (int k = 0; k < DataManager.relationshipTypeList.Count; k++)
                         {
-                            if (DataManager.configged[index].relationshipMeToItType[num2] == DataManager.relationshipTypeList[k].value)
+                            if (DataManager.configged[index].relationshipMeToItType[i] == DataManager.relationshipTypeList[k].value)
                             {
                                 relationships[num2].meToItRel.value = DataManager.relationshipTypeList[k].name;
                                 break;
                             }
                         }
-                        relationships[num2].meToItIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipMeToItIntensity[num2] * baseVal);
+                        relationships[num2].meToItIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipMeToItIntensity[i] * baseVal);
 
                         for (int k = 0; k < DataManager.relationshipTypeList.Count; k++)
                         {
-                            if (DataManager.configged[index].relationshipItToMeType[num2] == DataManager.relationshipTypeList[k].value)
+                            if (DataManager.configged[index].relationshipItToMeType[i] == DataManager.relationshipTypeList[k].value)
                             {
                                 relationships[num2].itToMeRel.value = DataManager.relationshipTypeList[k].name;
                                 break;
                             }
                         }
-                        relationships[num2].itToMeIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipItToMeIntensity[num2] * baseVal);
+                        relationships[num2].itToMeIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipItToMeIntensity[i] * baseVal);
 
                         num2++;
                         break;

@@ -7,7 +7,6 @@ using RWCustom;
 using Random = UnityEngine.Random;
 using System.Runtime.CompilerServices;
 using MonoMod.RuntimeDetour;
-using ConfigMachine;
 
 namespace LizardCustomizer
 {
@@ -158,19 +157,14 @@ namespace LizardCustomizer
 
             int index = DataManager.IndexOfType(self.Template.type);
 
-            // For swimmers, lungs is forced back to full after orig runs, so they never drown. For
-            // everyone else, the value orig produces is overwritten with the value from before
-            // orig ran.
-            float input = self.lungs;
-            if (DataManager.configged[index].swim)
-            {
-                input = 1f;
-            }
-
             orig(self, eu);
 
-            // Runs after orig, so whatever orig changed in lungs this tick is undone.
-            self.lungs = input;
+            // Swimmers get their lungs filled after orig runs, so they never drown. Everyone else
+            // keeps the value orig produced.
+            if (DataManager.configged[index].swim)
+            {
+                self.lungs = 1f;
+            }
         }
 
         public static void Lizard_SwimBehavior(On.Lizard.orig_SwimBehavior orig, Lizard self)
@@ -1091,7 +1085,7 @@ namespace LizardCustomizer
             }
 
             // call the base update function
-            new Action<bool>((newUpdate) =>
+            new Action(() =>
             {
                 var baseType = typeof(ArtificialIntelligence);
                 var methodInfo = baseType.GetMethod("Update");
@@ -1102,11 +1096,11 @@ namespace LizardCustomizer
                 // drives the modules and trackers. A delegate built from the base method's raw
                 // function pointer calls it non-virtually. Calling self.Update() here would
                 // dispatch virtually back into the hooked LizardAI.Update and recurse.
-                var baseMethod = (Action<bool>)Activator.CreateInstance(typeof(Action<bool>), self, ptr);
+                var baseMethod = (Action)Activator.CreateInstance(typeof(Action), self, ptr);
 #pragma warning restore
 
-                baseMethod(newUpdate);
-            })(true);
+                baseMethod();
+            })();
         }
 
         public static PathCost LizardAI_TravelPreference(On.LizardAI.orig_TravelPreference orig, LizardAI self, MovementConnection connection, PathCost cost)

@@ -5,7 +5,6 @@ using UnityEngine;
 using System.IO;
 using System;
 using Menu;
-using PastebinMachine.ConfigMachine;
 using PastebinMachine;
 using RWCustom;
 

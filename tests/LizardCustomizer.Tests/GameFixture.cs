@@ -1,0 +1,78 @@
+using System.IO;
+using LizardCustomizer;
+using Partiality;
+using Partiality.Modloader;
+using Xunit;
+using LC = LizardCustomizer.LizardCustomizer;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LizardCustomizerTests
+{
+    // The mod keeps static state, so it is booted once per run, through the host's calls, in a
+    // temporary game root that already holds what earlier runs and other players left there.
+    public class GameFixture
+    {
+        public static string Root;
+        public RainWorld Game;
+
+        public GameFixture()
+        {
+            Root = Directory.CreateTempSubdirectory("lizard-customizer-").FullName;
+            Directory.SetCurrentDirectory(Root);
+            Directory.CreateDirectory("LizardPacks/Alpha");
+            Directory.CreateDirectory("LizardPacks/Beta");
+            WriteEarlierFiles();
+
+            PartialityManager.Instance.modManager.loadedMods.Add(new LC());
+            PartialityManager.Instance.modManager.loadedMods.Add(new PartialityMod { ModID = "Enum Extender" });
+            PartialityManager.Instance.modManager.loadedMods.Add(new PartialityMod { ModID = "Custom Sandbox Core" });
+            LC.mod.OnEnable();
+            Game = new RainWorld();
+            Game.Start();
+            while (LC.holdTime != 0)
+            {
+                Game.Update();
+            }
+            new Menu.MainMenu(Game.processManager, false);
+        }
+
+        // An edited red lizard saved by an earlier run, and new breeds: two in an active pack
+        // (one with an atlas and an unlock file) and one in a switched-off pack.
+        private static void WriteEarlierFiles()
+        {
+            StaticWorld.InitStaticWorld();
+            DataManager.LizardConfig red = Config(CreatureTemplate.Type.RedLizard);
+            red.toughness = 4f;
+            red.relationshipMeToItType[(int)CreatureTemplate.Type.Slugcat] = (int)CreatureTemplate.Relationship.Type.Afraid;
+            red.relationshipMeToItIntensity[(int)CreatureTemplate.Type.Slugcat] = 0.9f;
+            red.relationshipItToMeType[(int)CreatureTemplate.Type.Slugcat] = (int)CreatureTemplate.Relationship.Type.PlaysWith;
+            DataManager.SaveLizardConfig("RedLizard", red);
+
+            string pack = Root + "/Mods/CustomResources/PackOne/CustomLizards/";
+            DataManager.LizardConfig frost = Config(CreatureTemplate.Type.PinkLizard);
+            frost.toughness = 2.5f;
+            frost.standardColorB = 0.8f;
+            DataManager.SaveLizardConfig("Frost", frost, pack);
+            File.WriteAllBytes(pack + "Frost.png", new byte[] { 137, 80, 78, 71 });
+            File.WriteAllText(pack + "Frost.txt", "{ \"frames\": { \"LCFrostIcon.png\": {}, \"LCFrostHead0.png\": {} } }");
+            File.WriteAllText(pack + "UnlockFrost.txt", "");
+            DataManager.SaveLizardConfig("Ember", Config(CreatureTemplate.Type.RedLizard), pack);
+
+            string off = Root + "/Mods/CustomResources/PackOff/";
+            DataManager.SaveLizardConfig("Ghost", Config(CreatureTemplate.Type.PinkLizard), off + "CustomLizards/");
+            File.WriteAllText(off + "packInfo.json", "{\n  \"activated\": false,\n  \"name\": \"PackOff\"\n}\n");
+        }
+
+        private static DataManager.LizardConfig Config(CreatureTemplate.Type type)
+        {
+            CreatureTemplate template = StaticWorld.GetCreatureTemplate(type);
+            return DataManager.ConfigFromParams(template.breedParameters as LizardBreedParams, template);
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
