@@ -35,6 +35,7 @@ namespace LizardCustomizerTests
                 Game.Update();
             }
             new Menu.MainMenu(Game.processManager, false);
+            OptionalUI.UIelement.menu = new Menu.Menu(Game.processManager);
         }
 
         // An edited red lizard saved by an earlier run, and new breeds: two in an active pack
@@ -55,7 +56,7 @@ namespace LizardCustomizerTests
             frost.standardColorB = 0.8f;
             DataManager.SaveLizardConfig("Frost", frost, pack);
             File.WriteAllBytes(pack + "Frost.png", new byte[] { 137, 80, 78, 71 });
-            File.WriteAllText(pack + "Frost.txt", "{ \"frames\": { \"LCFrostIcon.png\": {}, \"LCFrostHead0.png\": {} } }");
+            File.WriteAllText(pack + "Frost.txt", "{ \"frames\": { \"LCFrostIcon.png\": {}, \"LCFrostHead0.png\": {}, \"LCFrostHead1.png\": {}, \"LCFrostHead2.png\": {}, \"LCFrostHead3.png\": {} } }");
             File.WriteAllText(pack + "UnlockFrost.txt", "");
             DataManager.SaveLizardConfig("Ember", Config(CreatureTemplate.Type.RedLizard), pack);
 
