@@ -139,9 +139,10 @@ public static class NewLizards
                             break;
                         }
                     }
-                    if (!addLiz)
+                    if (!addLiz && accepted)
                     {
-                        // A breed seen for the first time flags the arena setup for reset.
+                        // A breed seen for the first time flags the arena setup for reset. A breed
+                        // from a switched-off pack is never added, so it does not count as seen.
                         arenaSetupReset = true;
                     }
                     liz.name = filename;
