@@ -96,7 +96,7 @@ public class FFacetElementNode : FNode
 
 public class FSprite : FFacetElementNode
 {
-    public float anchorX = 0.5f, anchorY = 0.5f;
+    public float anchorY = 0.5f;
 
     public FSprite(string elementName, bool quadType)
     {
@@ -119,13 +119,11 @@ public class TriangleMesh : FSprite
         }
     }
 
-    public Triangle[] triangles;
     public Vector2[] vertices;
     public Color[] verticeColors;
 
     public TriangleMesh(string elementName, Triangle[] triangles, bool customColor, bool atlasedImage) : base(elementName, true)
     {
-        this.triangles = triangles;
         int count = 0;
         foreach (Triangle t in triangles)
         {

@@ -26,11 +26,6 @@ namespace RWCustom
             return new IntVector2(a.x + b.x, a.y + b.y);
         }
 
-        public static IntVector2 operator -(IntVector2 a, IntVector2 b)
-        {
-            return new IntVector2(a.x - b.x, a.y - b.y);
-        }
-
         public static IntVector2 operator *(IntVector2 a, int f)
         {
             return new IntVector2(a.x * f, a.y * f);

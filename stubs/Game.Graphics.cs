@@ -32,13 +32,11 @@ public class SoundLoader
 
 public class ChunkDynamicSoundLoop
 {
-    public BodyChunk chunk;
     public SoundID sound;
     public float Pitch = 1f, Volume = 1f;
 
     public ChunkDynamicSoundLoop(BodyChunk chunk)
     {
-        this.chunk = chunk;
     }
 
     public void Update()
@@ -66,30 +64,23 @@ public class LightSource : UpdatableAndDeletable
 public class LizardBubble : UpdatableAndDeletable
 {
     public LizardGraphics lizardGraphics;
-    public float intensity, stickiness, extraSpeed;
-    public Vector2 pos, vel;
+    public Vector2 vel;
     public int lifeTime;
 
     public LizardBubble(LizardGraphics lizardGraphics, float intensity, float stickiness, float extraSpeed)
     {
         this.lizardGraphics = lizardGraphics;
-        this.intensity = intensity;
-        this.stickiness = stickiness;
-        this.extraSpeed = extraSpeed;
-        pos = lizardGraphics.head.pos;
     }
 }
 
 public class WaterDrip : UpdatableAndDeletable
 {
     public Vector2 pos, vel;
-    public bool waterColor;
 
     public WaterDrip(Vector2 pos, Vector2 vel, bool waterColor)
     {
         this.pos = pos;
         this.vel = vel;
-        this.waterColor = waterColor;
     }
 }
 
@@ -101,6 +92,7 @@ public class LizardVoice
     }
 
     public Lizard lizard;
+    // What the head and body show of the voice; a host may set them.
     public bool MakingASound;
     public float VisualizedIntensity;
 
@@ -112,9 +104,7 @@ public class LizardVoice
     public void MakeSound(Emotion emotion, float intensity = 1f)
     {
         SoundID sound = GetMyVoiceTrigger();
-        MakingASound = sound != SoundID.None;
-        VisualizedIntensity = MakingASound ? intensity : 0f;
-        if (MakingASound && lizard.room != null)
+        if (sound != SoundID.None && lizard.room != null)
         {
             lizard.room.PlaySound(sound, lizard.mainBodyChunk.pos);
         }
@@ -147,13 +137,11 @@ public class RoomCamera
 {
     public class SpriteLeaser
     {
-        public GraphicsModule drawableObject;
         public FSprite[] sprites;
         public FContainer[] containers;
 
         public SpriteLeaser(GraphicsModule obj, RoomCamera rCam)
         {
-            drawableObject = obj;
             obj.InitiateSprites(this, rCam);
         }
 
@@ -235,12 +223,9 @@ public class GraphicsModule
 
 public class GenericBodyPart : BodyPart
 {
-    public BodyChunk connection;
-
     public GenericBodyPart(GraphicsModule owner, float rad, float surfaceFric, float airFriction, BodyChunk connection) : base(owner)
     {
         this.rad = rad;
-        this.connection = connection;
         pos = lastPos = connection.pos;
     }
 }
@@ -288,16 +273,10 @@ public class TailSegment : BodyPart
 
 public class CreatureLooker
 {
-    public GraphicsModule owner;
-    public Tracker tracker;
-    public Creature creature;
     public Tracker.CreatureRepresentation lookCreature;
 
     public CreatureLooker(GraphicsModule owner, Tracker tracker, Creature creature, float lookAroundChance, int timeBetweenLookFocusChange)
     {
-        this.owner = owner;
-        this.tracker = tracker;
-        this.creature = creature;
     }
 
     public void Update()

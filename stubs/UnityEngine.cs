@@ -67,11 +67,6 @@ namespace UnityEngine
             return new Vector2(a.x - b.x, a.y - b.y);
         }
 
-        public static Vector2 operator -(Vector2 a)
-        {
-            return new Vector2(-a.x, -a.y);
-        }
-
         public static Vector2 operator *(Vector2 a, float d)
         {
             return new Vector2(a.x * d, a.y * d);
@@ -85,26 +80,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d)
         {
             return new Vector2(a.x / d, a.y / d);
-        }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            return a.x == b.x && a.y == b.y;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Vector2 v && v == this;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y);
         }
 
         public static implicit operator Vector3(Vector2 v)
@@ -258,11 +233,6 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static int Abs(int i)
-        {
-            return Math.Abs(i);
-        }
-
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : (value > max ? max : value);
@@ -343,11 +313,6 @@ namespace UnityEngine
             get { return (float)rng.NextDouble(); }
         }
 
-        public static float Range(float min, float max)
-        {
-            return min + (max - min) * value;
-        }
-
         public static int Range(int min, int max)
         {
             return max > min ? rng.Next(min, max) : min;
@@ -356,7 +321,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Comma,
         Period,
         H,
