@@ -33,7 +33,6 @@ public class AbstractRoom
 {
     public string name;
     public int index;
-    public Room realizedRoom;
     public List<AbstractCreature> creatures = new List<AbstractCreature>();
 
     public AbstractRoom(string name, int index)
@@ -54,13 +53,12 @@ public class Room
         }
 
         public Room room;
-        public int X, Y;
+        public int Y;
         public TerrainType Terrain;
 
-        public Tile(Room room, int x, int y, TerrainType terrain)
+        public Tile(Room room, int y, TerrainType terrain)
         {
             this.room = room;
-            X = x;
             Y = y;
             Terrain = terrain;
         }
@@ -71,7 +69,6 @@ public class Room
         public bool DeepWater => Y < room.defaultWaterLevel;
     }
 
-    public World world;
     public RainWorldGame game;
     public AbstractRoom abstractRoom;
     public AImap aimap;
@@ -82,11 +79,9 @@ public class Room
     // The outer ring of tiles is solid; everything else is air until the host changes Tiles.
     public Room(World world, int width, int height, int defaultWaterLevel)
     {
-        this.world = world;
         game = world.game;
         this.defaultWaterLevel = defaultWaterLevel;
         abstractRoom = new AbstractRoom("ROOM_" + world.abstractRooms.Count, world.abstractRooms.Count);
-        abstractRoom.realizedRoom = this;
         world.abstractRooms.Add(abstractRoom);
         Tiles = new Tile[width, height];
         for (int x = 0; x < width; x++)
@@ -94,7 +89,7 @@ public class Room
             for (int y = 0; y < height; y++)
             {
                 bool edge = x == 0 || y == 0 || x == width - 1 || y == height - 1;
-                Tiles[x, y] = new Tile(this, x, y, edge ? Tile.TerrainType.Solid : Tile.TerrainType.Air);
+                Tiles[x, y] = new Tile(this, y, edge ? Tile.TerrainType.Solid : Tile.TerrainType.Air);
             }
         }
         aimap = new AImap(this);
@@ -317,18 +312,17 @@ public class BodyChunk
     public PhysicalObject owner;
     public int index;
     public Vector2 pos, lastPos, vel;
-    public float rad, mass, terrainSqueeze = 1f;
+    public float rad, terrainSqueeze = 1f;
     public IntVector2 ContactPoint;
     public BodyChunk rotationChunk;
 
-    public BodyChunk(PhysicalObject owner, int index, Vector2 pos, float rad, float mass)
+    public BodyChunk(PhysicalObject owner, int index, Vector2 pos, float rad)
     {
         this.owner = owner;
         this.index = index;
         this.pos = pos;
         lastPos = pos;
         this.rad = rad;
-        this.mass = mass;
     }
 
     // 0 above the water, 1 when the whole chunk is under the surface.
@@ -347,15 +341,9 @@ public class BodyChunk
 
 public class PhysicalObject : UpdatableAndDeletable
 {
-    public AbstractPhysicalObject abstractPhysicalObject;
     public BodyChunk[] bodyChunks;
     public GraphicsModule graphicsModule;
     public float buoyancy = 0.95f, waterFriction = 0.9f;
-
-    public PhysicalObject(AbstractPhysicalObject abstractPhysicalObject)
-    {
-        this.abstractPhysicalObject = abstractPhysicalObject;
-    }
 
     public bool IsTileSolid(int bChunk, int relativeX, int relativeY)
     {
@@ -376,10 +364,10 @@ public class Creature : PhysicalObject
     public bool dead;
     public int stun;
 
-    public Creature(AbstractCreature abstractCreature, World world) : base(abstractCreature)
+    public Creature(AbstractCreature abstractCreature, World world)
     {
         this.abstractCreature = abstractCreature;
-        bodyChunks = new BodyChunk[] { new BodyChunk(this, 0, Vector2.zero, 8f, 1f) };
+        bodyChunks = new BodyChunk[] { new BodyChunk(this, 0, Vector2.zero, 8f) };
     }
 
     public CreatureTemplate Template => abstractCreature.creatureTemplate;
@@ -403,23 +391,13 @@ public class Player : Creature
 
 public class CreatureState
 {
-    public AbstractCreature creature;
     public bool alive = true;
     public SocialMemory socialMemory = new SocialMemory();
-
-    public CreatureState(AbstractCreature creature)
-    {
-        this.creature = creature;
-    }
 }
 
 public class LizardState : CreatureState
 {
     public float health = 1f;
-
-    public LizardState(AbstractCreature creature) : base(creature)
-    {
-    }
 }
 
 public class SocialMemory
@@ -456,7 +434,7 @@ public class AbstractCreature : AbstractPhysicalObject
         this.creatureTemplate = creatureTemplate;
         personality = new Personality(ID);
         bool lizard = creatureTemplate.breedParameters is LizardBreedParams;
-        state = lizard ? new LizardState(this) : new CreatureState(this);
+        state = lizard ? new LizardState() : new CreatureState();
         if (lizard)
         {
             abstractAI = new AbstractCreatureAI(world, this);
@@ -507,15 +485,11 @@ public class AbstractCreature : AbstractPhysicalObject
 
 public class AbstractCreatureAI
 {
-    public World world;
-    public AbstractCreature parent;
     public ArtificialIntelligence RealAI;
     public WorldCoordinate destination;
 
     public AbstractCreatureAI(World world, AbstractCreature parent)
     {
-        this.world = world;
-        this.parent = parent;
         destination = parent.pos;
     }
 
@@ -551,12 +525,10 @@ public class Lizard : Creature
 
     public class MovementAnimation
     {
-        public Lizard lizard;
         public MovementConnection connection;
 
         public MovementAnimation(Lizard lizard, MovementConnection connection, int totalTime, float bodyForce, float speed)
         {
-            this.lizard = lizard;
             this.connection = connection;
         }
     }
@@ -588,7 +560,7 @@ public class Lizard : Creature
         bodyChunks = new BodyChunk[3];
         for (int i = 0; i < 3; i++)
         {
-            bodyChunks[i] = new BodyChunk(this, i, Vector2.zero, rad, lizardParams.bodyMass / 3f);
+            bodyChunks[i] = new BodyChunk(this, i, Vector2.zero, rad);
         }
         bodyChunks[0].rotationChunk = bodyChunks[1];
         bodyChunks[1].rotationChunk = bodyChunks[0];
@@ -678,7 +650,7 @@ public class LizardTongue
 {
     public enum State
     {
-        Hidden, LashingOut, Attatched, StuckInTerrain, Retracting
+        Hidden, LashingOut, Retracting
     }
 
     public Lizard lizard;
@@ -712,7 +684,7 @@ public abstract class BodyPart
 {
     public GraphicsModule owner;
     public Vector2 pos, lastPos, vel;
-    public float rad, surfaceFric, airFriction;
+    public float rad, airFriction;
     public bool terrainContact, pushOutOfTerrain = true;
 
     public BodyPart(GraphicsModule owner)
@@ -770,7 +742,6 @@ public class Limb : BodyPart
         this.connection = connection;
         limbNumber = num;
         this.rad = rad;
-        surfaceFric = sfFric;
         airFriction = aFric;
         this.huntSpeed = huntSpeed;
         this.quickness = quickness;
@@ -990,14 +961,12 @@ public class Tracker : AIModule
 {
     public class CreatureRepresentation
     {
-        public Tracker parent;
         public AbstractCreature representedCreature;
         public bool VisualContact;
         public RelationshipTracker.DynamicRelationship dynamicRelationship;
 
         public CreatureRepresentation(Tracker parent, AbstractCreature representedCreature)
         {
-            this.parent = parent;
             this.representedCreature = representedCreature;
             dynamicRelationship = new RelationshipTracker.DynamicRelationship(this, parent.AI.creature.creatureTemplate.CreatureRelationship(representedCreature.creatureTemplate));
         }
@@ -1305,13 +1274,11 @@ public class SuperHearing : AIModule
 // No path finding: a coordinate counts as reachable when it is in the creature's room and its tile is accessible to it.
 public class PathFinder : AIModule
 {
-    public World world;
     public AbstractCreature creature;
     public bool walkPastPointOfNoReturn;
 
     public PathFinder(ArtificialIntelligence AI, World world, AbstractCreature creature) : base(AI)
     {
-        this.world = world;
         this.creature = creature;
     }
 
@@ -1393,7 +1360,10 @@ public class YellowAI : AIModule
         }
         foreach (YellowPack.PackMember member in other.pack.members)
         {
-            pack.members.Add(member);
+            if (!pack.members.Exists(m => m.lizard == member.lizard))
+            {
+                pack.members.Add(member);
+            }
             if (member.lizard.realizedCreature is Lizard l && l.AI != null && l.AI.yellowAI != null)
             {
                 l.AI.yellowAI.pack = pack;
@@ -1432,7 +1402,6 @@ public class ArtificialIntelligence
     public UtilityComparer utilityComparer;
     public Tracker tracker;
     public PathFinder pathFinder;
-    public RelationshipTracker relationshipTracker;
     public ThreatTracker threatTracker;
     public PreyTracker preyTracker;
     public RainTracker rainTracker;
@@ -1568,7 +1537,7 @@ public class LizardAI : ArtificialIntelligence, IUseARelationshipTracker
         lizard.AI = this;
         creature.abstractAI.RealAI = this;
         AddModule(tracker = new Tracker(this));
-        AddModule(relationshipTracker = new RelationshipTracker(this));
+        AddModule(new RelationshipTracker(this));
         AddModule(pathFinder = new LizardPather(this, world, creature));
         AddModule(threatTracker = new ThreatTracker(this));
         AddModule(preyTracker = new PreyTracker(this));
