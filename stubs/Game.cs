@@ -202,7 +202,7 @@ public static class StaticWorld
 
     // Every type gets a template indexed by its value; the lizards come from the (hookable) breeder.
     // Relationships: every creature ignores the others, lizards eat slugcats and other small prey
-    // with a strength that differs per breed, and slugcats fear lizards.
+    // with a strength that differs per breed, slugcats fear lizards and can hurt another player.
     public static void InitStaticWorld()
     {
         CreatureTemplate.Relationship ignores = new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Ignores, 0f);
@@ -234,6 +234,7 @@ public static class StaticWorld
             lizard.relationships[(int)CreatureTemplate.Type.Fly] = new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Eats, hunger / 2f);
             GetCreatureTemplate(CreatureTemplate.Type.Slugcat).relationships[(int)type] = new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Afraid, 1f - hunger);
         }
+        GetCreatureTemplate(CreatureTemplate.Type.Slugcat).dangerousToPlayer = 0.64f;
     }
 }
 

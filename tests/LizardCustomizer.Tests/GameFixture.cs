@@ -1,6 +1,8 @@
 using System.IO;
 using LizardCustomizer;
 using Partiality;
+using RWCustom;
+using UnityEngine;
 using Partiality.Modloader;
 using Xunit;
 using LC = LizardCustomizer.LizardCustomizer;
@@ -69,6 +71,35 @@ namespace LizardCustomizerTests
         {
             CreatureTemplate template = StaticWorld.GetCreatureTemplate(type);
             return DataManager.ConfigFromParams(template.breedParameters as LizardBreedParams, template);
+        }
+    }
+
+    // Spawns a lizard in a room of its own, as the game does when a creature is realized.
+    public static class Spawn
+    {
+        public static Lizard Lizard(CreatureTemplate.Type type, int id = 42, int tileY = 10)
+        {
+            World world = new World();
+            return (Lizard)Creature(world, new Room(world, 60, 40, 5), type, id, new IntVector2(20, tileY));
+        }
+
+        public static Creature Creature(World world, Room room, CreatureTemplate.Type type, int id, IntVector2 tile)
+        {
+            AbstractCreature creature = new AbstractCreature(world, StaticWorld.GetCreatureTemplate(type), null, room.GetWorldCoordinate(tile), new EntityID(-1, id));
+            creature.RealizeInRoom(room);
+            return creature.realizedCreature;
+        }
+
+        // Draws the lizard once, the way the room camera does.
+        public static RoomCamera.SpriteLeaser Drawn(Lizard lizard, RoomPalette palette)
+        {
+            lizard.InitiateGraphicsModule();
+            RoomCamera camera = new RoomCamera(lizard.room);
+            RoomCamera.SpriteLeaser leaser = new RoomCamera.SpriteLeaser(lizard.graphicsModule, camera);
+            lizard.graphicsModule.ApplyPalette(leaser, camera, palette);
+            lizard.graphicsModule.Update();
+            lizard.graphicsModule.DrawSprites(leaser, camera, 1f, Vector2.zero);
+            return leaser;
         }
     }
 
