@@ -14,25 +14,6 @@ namespace LizardCustomizerTests
     {
         private static DataManager.LizardConfig Configged(Type type) => DataManager.configged[DataManager.IndexOfType(type)];
 
-        // Changes a breed's config for one test and rebreeds, then puts it back.
-        private static void WithConfig(Type type, Action<DataManager.LizardConfig> change, Action test)
-        {
-            int index = DataManager.IndexOfType(type);
-            DataManager.LizardConfig saved = DataManager.configged[index];
-            DataManager.configged[index] = DataManager.LoadLizardConfig(type.ToString());
-            change(DataManager.configged[index]);
-            LC.RebreedLizards();
-            try
-            {
-                test();
-            }
-            finally
-            {
-                DataManager.configged[index] = saved;
-                LC.RebreedLizards();
-            }
-        }
-
         [Fact]
         public void ASpawnedLizardsBodyFollowsItsConfig()
         {
@@ -83,7 +64,7 @@ namespace LizardCustomizerTests
             Assert.Equal(pink.lizardParams.limbSpeed, graphics.limbs[0].huntSpeed);
 
             Assert.Null(pink.tongue);
-            WithConfig(Type.YellowLizard, config => config.tongueType = 2, () =>
+            Spawn.WithConfig(Type.YellowLizard, config => config.tongueType = 2, () =>
             {
                 Lizard yellow = Spawn.Lizard(Type.YellowLizard);
                 Assert.Equal(150f, yellow.tongue.range);
@@ -135,15 +116,15 @@ namespace LizardCustomizerTests
             Assert.Null(pink.redSpitAI);
             Assert.DoesNotContain(pink.modules, module => module is SuperHearing);
 
-            WithConfig(Type.WhiteLizard, config => config.camo = false, () =>
+            Spawn.WithConfig(Type.WhiteLizard, config => config.camo = false, () =>
                 Assert.DoesNotContain(Spawn.Lizard(Type.WhiteLizard).AI.modules, module => module is LizardAI.LurkTracker));
-            WithConfig(Type.YellowLizard, config => config.antennas = false, () =>
+            Spawn.WithConfig(Type.YellowLizard, config => config.antennas = false, () =>
                 Assert.DoesNotContain(Spawn.Lizard(Type.YellowLizard).AI.modules, module => module is YellowAI));
-            WithConfig(Type.RedLizard, config => config.spit = false, () =>
+            Spawn.WithConfig(Type.RedLizard, config => config.spit = false, () =>
                 Assert.DoesNotContain(Spawn.Lizard(Type.RedLizard).AI.modules, module => module is LizardAI.LizardSpitTracker));
-            WithConfig(Type.BlackLizard, config => config.hearing = false, () =>
+            Spawn.WithConfig(Type.BlackLizard, config => config.hearing = false, () =>
                 Assert.DoesNotContain(Spawn.Lizard(Type.BlackLizard).AI.modules, module => module is SuperHearing));
-            WithConfig(Type.PinkLizard, config => config.hearing = true, () =>
+            Spawn.WithConfig(Type.PinkLizard, config => config.hearing = true, () =>
                 Assert.Contains(Spawn.Lizard(Type.PinkLizard).AI.modules, module => module is SuperHearing));
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using LizardCustomizer;
 using Partiality;
@@ -90,13 +91,34 @@ namespace LizardCustomizerTests
             return creature.realizedCreature;
         }
 
+        // Changes a breed's config for one test and rebreeds, then puts it back.
+        public static void WithConfig(CreatureTemplate.Type type, Action<DataManager.LizardConfig> change, Action test)
+        {
+            int index = DataManager.IndexOfType(type);
+            DataManager.LizardConfig saved = DataManager.configged[index];
+            DataManager.configged[index] = DataManager.LoadLizardConfig(type.ToString());
+            change(DataManager.configged[index]);
+            LC.RebreedLizards();
+            try
+            {
+                test();
+            }
+            finally
+            {
+                DataManager.configged[index] = saved;
+                LC.RebreedLizards();
+            }
+        }
+
+        public static readonly RoomPalette Palette = new RoomPalette(new Color(0.1f, 0.1f, 0.1f));
+
         // Draws the lizard once, the way the room camera does.
-        public static RoomCamera.SpriteLeaser Drawn(Lizard lizard, RoomPalette palette)
+        public static RoomCamera.SpriteLeaser Drawn(Lizard lizard, RoomCamera camera = null)
         {
             lizard.InitiateGraphicsModule();
-            RoomCamera camera = new RoomCamera(lizard.room);
+            camera ??= new RoomCamera(lizard.room);
             RoomCamera.SpriteLeaser leaser = new RoomCamera.SpriteLeaser(lizard.graphicsModule, camera);
-            lizard.graphicsModule.ApplyPalette(leaser, camera, palette);
+            lizard.graphicsModule.ApplyPalette(leaser, camera, Palette);
             lizard.graphicsModule.Update();
             lizard.graphicsModule.DrawSprites(leaser, camera, 1f, Vector2.zero);
             return leaser;
