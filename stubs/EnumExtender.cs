@@ -7,6 +7,7 @@ namespace PastebinMachine.EnumExtender
 {
     public class EnumExtender
     {
+        private static readonly List<object> keptCaches = new List<object>();
         private static readonly List<KeyValuePair<Type, string>> declarations = new List<KeyValuePair<Type, string>>();
 
         public static void AddDeclaration(Type enumType, string name)
@@ -36,6 +37,8 @@ namespace PastebinMachine.EnumExtender
             Type storage = Enum.GetUnderlyingType(enumType);
             MethodInfo getInfo = typeof(Enum).GetMethod("GetEnumInfo", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(storage);
             object info = getInfo.Invoke(null, new object[] { enumType, true });
+            // The type holds its cache weakly; held here, the extended names outlive a collection.
+            keptCaches.Add(enumType.GetType().GetProperty("Cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enumType));
             Type infoType = info.GetType();
             string[] names = (string[])infoType.GetField("Names").GetValue(info);
             Array values = (Array)infoType.GetField("Values").GetValue(info);
