@@ -224,6 +224,9 @@ namespace LizardCustomizer
             }
 
             DataManager.typeList = new List<OptionalUI.ListItem>();
+            // The defaults of an earlier setup are kept, since the templates have been rebred
+            // with the player's edits since then.
+            DataManager.LizardConfig[] earlierDefaults = DataManager.defaultConfig ?? new DataManager.LizardConfig[0];
             DataManager.defaultConfig = new DataManager.LizardConfig[numberOfLizards];
             DataManager.templates = new CreatureTemplate[numberOfLizards];
             DataManager.configged = new DataManager.LizardConfig[numberOfLizards];
@@ -253,8 +256,9 @@ namespace LizardCustomizer
                     bool enumExt = true;
 
                     // Lizards added through NewLizards take their defaults from their own file
-                    // path, and their atlas flag is carried over. Every other lizard takes its
-                    // defaults from the game's breed parameters.
+                    // path, and their atlas flag is carried over. Every other lizard keeps the
+                    // defaults an earlier setup read, or takes them from the game's breed
+                    // parameters at the setup that first finds it.
                     for (int j = 0; j < NewLizards.newLizards.Count; j++)
                     {
                         if(NewLizards.newLizards[j].name == StaticWorld.creatureTemplates[i].type.ToString())
@@ -267,7 +271,8 @@ namespace LizardCustomizer
                     }
                     if (enumExt)
                     {
-                        DataManager.defaultConfig[place] = DataManager.ConfigFromParams(StaticWorld.creatureTemplates[i].breedParameters as LizardBreedParams,StaticWorld.creatureTemplates[i]);
+                        DataManager.defaultConfig[place] = Array.Find(earlierDefaults, c => c.templateName == StaticWorld.creatureTemplates[i].type.ToString())
+                            ?? DataManager.ConfigFromParams(StaticWorld.creatureTemplates[i].breedParameters as LizardBreedParams,StaticWorld.creatureTemplates[i]);
                     }
                     place++;
                 }
@@ -288,8 +293,8 @@ namespace LizardCustomizer
                     }
                 }
                 // Defaults for lizards not added through NewLizards are written to the
-                // DefaultLizards folder on every setup. They therefore always match the parameters
-                // read at this point.
+                // DefaultLizards folder on every setup. They therefore always match the game's
+                // parameters as the first setup that found the type read them.
                 if(extraLizard)
                 {
                     DataManager.SaveLizardConfig(type, DataManager.defaultConfig[i], RWCustom.Custom.RootFolderDirectory() + "/ModConfigs/LizardCustomizer/DefaultLizards/",true);

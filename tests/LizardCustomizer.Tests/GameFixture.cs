@@ -18,6 +18,7 @@ namespace LizardCustomizerTests
     {
         public static string Root;
         public RainWorld Game;
+        internal static readonly MenuTests.RecordingAddOn AddOn = new MenuTests.RecordingAddOn();
 
         public GameFixture()
         {
@@ -31,6 +32,8 @@ namespace LizardCustomizerTests
             PartialityManager.Instance.modManager.loadedMods.Add(new PartialityMod { ModID = "Enum Extender" });
             PartialityManager.Instance.modManager.loadedMods.Add(new PartialityMod { ModID = "Custom Sandbox Core" });
             LC.mod.OnEnable();
+            // An add-on registers itself in its own mod's OnEnable, before the game starts.
+            LC.addOns.Add(AddOn);
             Game = new RainWorld();
             Game.Start();
             while (LC.holdTime != 0)

@@ -138,9 +138,13 @@ namespace LizardCustomizerTests
             menu.toughness.valueInt = 99;
             menu.ConfigOnChange();
             Assert.Equal(9.9f, Configged("WhiteLizard").toughness, 4);
+            // With Enum Extender, each main menu sets the templates up again from the rebred ones.
+            new Menu.MainMenu(game.Game.processManager, false);
+            new Menu.MainMenu(game.Game.processManager, false);
             menu.Signal(null, "resetLizard");
-            Assert.Equal(DataManager.defaultConfig[DataManager.IndexOfString("WhiteLizard")].toughness, Configged("WhiteLizard").toughness);
+            Assert.Equal(1.6f, Configged("WhiteLizard").toughness, 4);
             Assert.Equal(16, menu.toughness.valueInt);
+            Assert.Equal(3f, DataManager.LoadLizardConfig("RedLizard", GameFixture.Root + "/ModConfigs/LizardCustomizer/DefaultLizards/").toughness);
 
             Select(menu, menu.selectedLizard, "Ember");
             menu.toughness.valueInt = 99;
@@ -181,7 +185,7 @@ namespace LizardCustomizerTests
 
                 menu.fileName.value = "Default";
                 menu.Signal(menu.loadButton, "loadButton");
-                Assert.Equal(DataManager.defaultConfig[red].toughness, DataManager.configged[red].toughness);
+                Assert.Equal(3f, DataManager.configged[red].toughness);
             }
             finally
             {
@@ -265,7 +269,7 @@ namespace LizardCustomizerTests
             Assert.Contains("Slugcat " + slugcat.type + " " + slugcat.intensity, output.ToString());
         }
 
-        private class RecordingAddOn : AddOnLC
+        internal class RecordingAddOn : AddOnLC
         {
             public HashSet<string> stages = new HashSet<string>();
             public override void Initialize() => stages.Add("Initialize");
@@ -283,24 +287,17 @@ namespace LizardCustomizerTests
         [Fact]
         public void AddOnsAreCalledAtEveryStage()
         {
-            RecordingAddOn addOn = new RecordingAddOn();
-            LC.addOns.Add(addOn);
-            try
-            {
-                LizardCustomizerOI menu = Open("GreenLizard");
-                menu.Signal(null, "none");
-                menu.ConfigOnChange();
-                new Menu.MainMenu(game.Game.processManager, false);
-                Assert.Equal(9, addOn.stages.Count);
-                int green = DataManager.IndexOfString("GreenLizard");
-                int slot = DataManager.IndexOfExtra(green, "glow");
-                Assert.Equal(7, DataManager.configged[green].extraData[slot]);
-                Assert.Equal(slot, DataManager.IndexOfExtra(green, "glow"));
-            }
-            finally
-            {
-                LC.addOns.Remove(addOn);
-            }
+            RecordingAddOn addOn = GameFixture.AddOn;
+            Assert.Contains("SetOtherDefaults", addOn.stages);
+            addOn.stages.Clear();
+            LizardCustomizerOI menu = Open("GreenLizard");
+            menu.Signal(null, "none");
+            menu.ConfigOnChange();
+            Assert.Equal(8, addOn.stages.Count);
+            int green = DataManager.IndexOfString("GreenLizard");
+            int slot = DataManager.IndexOfExtra(green, "glow");
+            Assert.Equal(7, DataManager.configged[green].extraData[slot]);
+            Assert.Equal(slot, DataManager.IndexOfExtra(green, "glow"));
         }
 
         [Fact]
