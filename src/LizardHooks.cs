@@ -359,7 +359,7 @@ namespace LizardCustomizer
                 dirVec = Vector2.Lerp(dirVec, Custom.DirVec(self.connection.pos, (self.owner as LizardGraphics).lizard.limbsAimFor), 0.4f);
                 dirVec = dirVec.normalized;
                 // Signed distance of the foot from the line through the shoulder perpendicular to
-                // travel. Negative means behind the shoulder.
+                // travel. Negative means ahead of the shoulder.
                 float num = Custom.DistanceToLine(self.pos, self.connection.pos, self.connection.pos + Custom.PerpendicularVector(dirVec));
 
                 if (!self.reachingForTerrain)
@@ -382,7 +382,7 @@ namespace LizardCustomizer
                             self.extraLongStep = false;
                         }
                     }
-                    // the limb is pulled past its step length behind its parent
+                    // the limb has swung past its step length ahead of its parent
                     if (!self.extraLongStep && num < self.jointDist * -self.StepLength)
                     {
                         self.reachingForTerrain = true;
@@ -408,7 +408,7 @@ namespace LizardCustomizer
                             self.owner.owner.room.PlaySound(self.grabSound, self.pos);
                             self.soundBool = false;
                         }
-                        // The foot is released once it is no longer far behind, is not tucked
+                        // The foot is released once it is no longer far ahead, is not tucked
                         // within a joint length of the shoulder, and its target is farther than a
                         // joint length.
                         if (num > self.jointDist * -0.5f * ((self.owner as LizardGraphics).lizard.lizardParams.stepLength + 0.1f) && !Custom.DistLess(self.pos, self.connection.pos, self.jointDist - 1f) && !Custom.DistLess(self.absoluteHuntPos, self.connection.pos, self.jointDist))

@@ -223,8 +223,9 @@ namespace RWCustom
             return new Vector2(-v.y, v.x).normalized;
         }
 
-        // Signed distance of p from the line a->b; positive on the side a quarter turn clockwise
-        // from a->b, so with b = a + PerpendicularVector(d) points ahead along d are positive.
+        // Signed distance of p from the line a->b; positive on the side a quarter turn
+        // anticlockwise from a->b, so with b = a + PerpendicularVector(d) points ahead along d are
+        // negative.
         public static float DistanceToLine(Vector2 p, Vector2 a, Vector2 b)
         {
             Vector2 l = b - a;
@@ -233,7 +234,7 @@ namespace RWCustom
             {
                 return Vector2.Distance(p, a);
             }
-            return ((p.x - a.x) * l.y - (p.y - a.y) * l.x) / len;
+            return ((p.y - a.y) * l.x - (p.x - a.x) * l.y) / len;
         }
 
         public static Vector2 ClosestPointOnLine(Vector2 a, Vector2 b, Vector2 p)

@@ -62,6 +62,16 @@ namespace LizardCustomizerTests
             Assert.Equal(SoundID.Lizard_BlueWhite_Foot_Release, ((LizardGraphics)blue.graphicsModule).limbs[0].releaseSeound);
             graphics.limbs[0].Update();
             Assert.Equal(pink.lizardParams.limbSpeed, graphics.limbs[0].huntSpeed);
+            // Standing on a dry floor, every leg swings ahead and grips.
+            World world = new World();
+            Lizard standing = (Lizard)Spawn.Creature(world, new Room(world, 60, 40, -1), Type.PinkLizard, 42, new IntVector2(20, 1));
+            standing.InitiateGraphicsModule();
+            for (int i = 0; i < 40; i++)
+            {
+                standing.Update(false);
+                standing.graphicsModule.Update();
+            }
+            Assert.All(((LizardGraphics)standing.graphicsModule).limbs, limb => Assert.True(limb.gripCounter > 0));
 
             Assert.Null(pink.tongue);
             Spawn.WithConfig(Type.YellowLizard, config => config.tongueType = 2, () =>
