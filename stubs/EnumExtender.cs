@@ -7,7 +7,7 @@ namespace PastebinMachine.EnumExtender
 {
     public class EnumExtender
     {
-        private static readonly List<object> keptCaches = new List<object>();
+        private static readonly HashSet<object> keptCaches = new HashSet<object>();
         private static readonly List<KeyValuePair<Type, string>> declarations = new List<KeyValuePair<Type, string>>();
 
         public static void AddDeclaration(Type enumType, string name)

@@ -63,8 +63,7 @@ namespace LizardCustomizerTests
             graphics.limbs[0].Update();
             Assert.Equal(pink.lizardParams.limbSpeed, graphics.limbs[0].huntSpeed);
             // Standing on a dry floor, every leg swings ahead and grips.
-            World world = new World();
-            Lizard standing = (Lizard)Spawn.Creature(world, new Room(world, 60, 40, -1), Type.PinkLizard, 42, new IntVector2(20, 1));
+            Lizard standing = Spawn.Lizard(Type.PinkLizard, tileY: 1, waterLevel: -1);
             standing.InitiateGraphicsModule();
             for (int i = 0; i < 40; i++)
             {

@@ -81,10 +81,10 @@ namespace LizardCustomizerTests
     // Spawns a lizard in a room of its own, as the game does when a creature is realized.
     public static class Spawn
     {
-        public static Lizard Lizard(CreatureTemplate.Type type, int id = 42, int tileY = 10)
+        public static Lizard Lizard(CreatureTemplate.Type type, int id = 42, int tileY = 10, int waterLevel = 5)
         {
             World world = new World();
-            return (Lizard)Creature(world, new Room(world, 60, 40, 5), type, id, new IntVector2(20, tileY));
+            return (Lizard)Creature(world, new Room(world, 60, 40, waterLevel), type, id, new IntVector2(20, tileY));
         }
 
         public static Creature Creature(World world, Room room, CreatureTemplate.Type type, int id, IntVector2 tile)
