@@ -735,7 +735,7 @@ namespace LizardCustomizer
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new LizardConfigBinder();
 
-                FileStream loadFile = File.Open(home, FileMode.Open);
+                using FileStream loadFile = File.Open(home, FileMode.Open);
                 Debug.Log("Load " + fileName);
                 LizardConfig returnFile;
                 returnFile = bf.Deserialize(loadFile) as LizardConfig;
@@ -966,7 +966,7 @@ namespace LizardCustomizer
                 config.skinType = 2;
 
                 config.cosmeticMulti[6]++;
-                config.cosmeticChance[0] = 1;
+                config.cosmeticChance[6] = 1;
             }
             else if (config.templateName == CreatureTemplate.Type.BlackLizard.ToString())
             {

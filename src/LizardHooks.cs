@@ -620,10 +620,13 @@ namespace LizardCustomizer
             //antennas
             if (DataManager.configged[index].antennas)
             {
-                // Antennas give yellow pack behaviour. The module is created even if the species
-                // already had one.
-                self.yellowAI = new YellowAI(self);
-                self.AddModule(self.yellowAI);
+                // Antennas give yellow pack behaviour. The module is only created when the
+                // species lacks one.
+                if (self.yellowAI == null)
+                {
+                    self.yellowAI = new YellowAI(self);
+                    self.AddModule(self.yellowAI);
+                }
             }
             else
             {
@@ -644,8 +647,11 @@ namespace LizardCustomizer
             //spit
             if (DataManager.configged[index].spit)
             {
-                self.redSpitAI = new LizardAI.LizardSpitTracker(self);
-                self.AddModule(self.redSpitAI);
+                if (self.redSpitAI == null)
+                {
+                    self.redSpitAI = new LizardAI.LizardSpitTracker(self);
+                    self.AddModule(self.redSpitAI);
+                }
             }
             else
             {
@@ -1172,10 +1178,10 @@ namespace LizardCustomizer
             {
                 num += 10f;
             }
-            if (self.lizard.room.GetTile(coord).AnyWater)
+            if (self.lizard.room.GetTile(coord).AnyWater && !DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].swim)
             {
-                // Water costs 100 for everyone, but the swim branch below adds its own water
-                // rules.
+                // Water costs 100 for everyone but swimmers, whose own water rules are in the
+                // swim branch below.
                 num += 100f;
             }
             if (self.creature.creatureTemplate.type == CreatureTemplate.Type.PinkLizard)
@@ -2680,7 +2686,7 @@ namespace LizardCustomizer
                 self.frontBob = (self.frontBob * num2 + (float)(self.frontLegsGrabbing - 1)) / (num2 + 1f);
                 self.hindBob = (self.hindBob * num2 + (float)(self.hindLegsGrabbing - 1)) / (num2 + 1f);
                 self.drawPositions[0, 0].y += self.frontBob * self.lizard.lizardParams.walkBob;
-                self.drawPositions[1, 0].y += self.frontBob + self.hindBob * self.lizard.lizardParams.walkBob * 0.5f;
+                self.drawPositions[1, 0].y += (self.frontBob + self.hindBob) * self.lizard.lizardParams.walkBob * 0.5f;
                 self.drawPositions[2, 0].y += self.hindBob * self.lizard.lizardParams.walkBob;
                 if (self.lizard.animation == Lizard.Animation.ShootTongue)
                 {

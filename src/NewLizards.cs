@@ -287,13 +287,13 @@ public static class NewLizards
                     new List<TileConnectionResistance>(), new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Ignores, 0f));
 
             int len = creature.relationships.Length;
-            // Shorter relationship arrays are padded with a copy of entry 0. This keeps lookups
-            // with a new type index in range.
-            if (len < arrayLength)
+            // Shorter relationship arrays are padded with a copy of entry 0 to the templates
+            // array's length. This keeps lookups with a new type index in range.
+            if (len < StaticWorld.creatureTemplates.Length)
             {
-                Array.Resize(ref creature.relationships, arrayLength);
+                Array.Resize(ref creature.relationships, StaticWorld.creatureTemplates.Length);
 
-                for (var i = len; i < arrayLength; i++)
+                for (var i = len; i < StaticWorld.creatureTemplates.Length; i++)
                     creature.relationships[i] = creature.relationships[0];
             }
         }

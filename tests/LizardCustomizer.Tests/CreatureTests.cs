@@ -93,8 +93,9 @@ namespace LizardCustomizerTests
             Assert.Equal(1, ai.tracker.CreaturesCount);
             Assert.True(ai.timeInRoom > 0);
 
-            WorldCoordinate wet = room.GetWorldCoordinate(new IntVector2(30, 2));
-            WorldCoordinate dry = room.GetWorldCoordinate(new IntVector2(30, 10));
+            room.Tiles[30, 5].Terrain = Room.Tile.TerrainType.Solid;
+            WorldCoordinate wet = room.GetWorldCoordinate(new IntVector2(31, 5));
+            WorldCoordinate dry = room.GetWorldCoordinate(new IntVector2(30, 6));
             MovementConnection toWet = new MovementConnection(MovementConnection.MovementType.Standard, salamander.abstractCreature.pos, wet, 1);
             MovementConnection toDry = new MovementConnection(MovementConnection.MovementType.Standard, salamander.abstractCreature.pos, dry, 1);
             Assert.Equal(5f, ai.TravelPreference(toDry, new PathCost(0f, PathCost.Legality.Allowed)).resistance - ai.TravelPreference(toWet, new PathCost(0f, PathCost.Legality.Allowed)).resistance);

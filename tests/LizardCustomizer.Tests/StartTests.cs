@@ -52,6 +52,7 @@ namespace LizardCustomizerTests
             Assert.Equal(0.9f, red.relationships[(int)Type.Slugcat].intensity);
             Assert.Equal(Rel.PlaysWith, Template(Type.Slugcat).relationships[(int)Type.RedLizard].type);
             Assert.Equal(Rel.Eats, Template(Type.PinkLizard).relationships[(int)Type.Slugcat].type);
+            Assert.Equal(1f, DataManager.defaultConfig[DataManager.IndexOfType(Type.Salamander)].cosmeticChance[6]);
         }
 
         [Fact]
