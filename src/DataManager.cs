@@ -341,7 +341,7 @@ namespace LizardCustomizer
                     break;
                 }
             }
-            LizardBreedParams breedParams = new LizardBreedParams(templates[index].type); ;
+            LizardBreedParams breedParams = new LizardBreedParams(templates[index].type);
             breedParams.aggressionCurveExponent = config.aggressionCurveExponent;
             breedParams.attemptBiteRadius = config.attemptBiteRadius;
             breedParams.baseSpeed = config.baseSpeed;
@@ -620,12 +620,12 @@ namespace LizardCustomizer
             var files = dir.GetFiles("*.liz");
             foreach (var file in files)
             {
-                string final = file.Name.Substring(0, file.Name.Length - 4);
+                string typeName = file.Name.Substring(0, file.Name.Length - 4);
                 for (int i = 0; i < templates.Length; i++)
                 {
-                    if (final == templates[i].type.ToString())
+                    if (typeName == templates[i].type.ToString())
                     {
-                        LizardConfig config = LoadLizardConfig(final, path + "/");
+                        LizardConfig config = LoadLizardConfig(typeName, path + "/");
                         configged[i] = config;
                     }
                 }
@@ -646,9 +646,9 @@ namespace LizardCustomizer
             lizardPacksList = new List<ListItem>();
             lizardPacksList.Add(new ListItem("Default",0));
             int index = 1;
-            foreach (var Pack in directories)
+            foreach (var pack in directories)
             {
-                lizardPacksList.Add(new ListItem(Pack.Name, index));
+                lizardPacksList.Add(new ListItem(pack.Name, index));
                 index++;
             }
         }
@@ -674,23 +674,21 @@ namespace LizardCustomizer
             }
             if (index == -1)
             {
-                string[] newexdname;
-                int[] newexd;
-                newexdname = new string[len + 1];
-                newexd = new int[len + 1];
+                string[] newExtraDataName = new string[len + 1];
+                int[] newExtraData = new int[len + 1];
                 for (int i = 0; i < len; i++)
                 {
-                    newexdname[i] = configged[liz].extraDataName[i];
-                    newexd[i] = configged[liz].extraData[i];
+                    newExtraDataName[i] = configged[liz].extraDataName[i];
+                    newExtraData[i] = configged[liz].extraData[i];
                 }
-                newexdname[len] = name;
-                newexd[len] = 0;
+                newExtraDataName[len] = name;
+                newExtraData[len] = 0;
                 for (int i = 0; i < LizardCustomizer.addOns.Count; i++)
                 {
-                    newexd[len] = LizardCustomizer.addOns[i].SetDefaults(liz, name, newexd[len]);
+                    newExtraData[len] = LizardCustomizer.addOns[i].SetDefaults(liz, name, newExtraData[len]);
                 }
-                configged[liz].extraDataName = newexdname;
-                configged[liz].extraData = newexd;
+                configged[liz].extraDataName = newExtraDataName;
+                configged[liz].extraData = newExtraData;
 
 
                 index = len;
@@ -737,8 +735,7 @@ namespace LizardCustomizer
 
                 using FileStream loadFile = File.Open(home, FileMode.Open);
                 Debug.Log("Load " + fileName);
-                LizardConfig returnFile;
-                returnFile = bf.Deserialize(loadFile) as LizardConfig;
+                LizardConfig returnFile = bf.Deserialize(loadFile) as LizardConfig;
                 loadFile.Close();
                 returnFile.templateName = fileName;
                 if (returnFile.version != LizardCustomizer.version)

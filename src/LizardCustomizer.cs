@@ -103,10 +103,10 @@ namespace LizardCustomizer
             // hook uses it.
             DataManager.GetAllPacks();
 
-            On.RainWorld.Start += new On.RainWorld.hook_Start(RainWorld_Start);
-            On.RainWorld.Update += new On.RainWorld.hook_Update(RainWorld_Update);
-            On.CreatureSymbol.ColorOfCreature += new On.CreatureSymbol.hook_ColorOfCreature(DSSSpriteColor);
-            On.Menu.MainMenu.ctor += new On.Menu.MainMenu.hook_ctor(MainMenuCtor);
+            On.RainWorld.Start += RainWorld_Start;
+            On.RainWorld.Update += RainWorld_Update;
+            On.CreatureSymbol.ColorOfCreature += DSSSpriteColor;
+            On.Menu.MainMenu.ctor += MainMenuCtor;
 
             // The other mods are detected here already, so that the NewLizards hooks are applied
             // when Enum Extender is loaded. The Start hook detects them again at game start.
@@ -253,7 +253,7 @@ namespace LizardCustomizer
                     // All three arrays share this order.
                     DataManager.typeList.Add(new OptionalUI.ListItem(StaticWorld.creatureTemplates[i].type.ToString(), place));
                     DataManager.templates[place] = StaticWorld.creatureTemplates[i];
-                    bool enumExt = true;
+                    bool builtInLizard = true;
 
                     // Lizards added through NewLizards take their defaults from their own file
                     // path, and their atlas flag is carried over. Every other lizard keeps the
@@ -265,11 +265,11 @@ namespace LizardCustomizer
                         {
                             DataManager.defaultConfig[place] = DataManager.LoadLizardConfig(NewLizards.newLizards[j].name, NewLizards.newLizards[j].filePath + "/");
                             DataManager.defaultConfig[place].hasAtlas = NewLizards.newLizards[j].hasAtlas;
-                            enumExt = false;
+                            builtInLizard = false;
                             break;
                         }
                     }
-                    if (enumExt)
+                    if (builtInLizard)
                     {
                         DataManager.defaultConfig[place] = Array.Find(earlierDefaults, c => c.templateName == StaticWorld.creatureTemplates[i].type.ToString())
                             ?? DataManager.ConfigFromParams(StaticWorld.creatureTemplates[i].breedParameters as LizardBreedParams,StaticWorld.creatureTemplates[i]);
@@ -282,20 +282,20 @@ namespace LizardCustomizer
             {
                 string type = DataManager.templates[i].type.ToString();
                 
-                bool extraLizard = true;
+                bool builtInLizard = true;
 
                 for (int j = 0; j < NewLizards.newLizards.Count; j++)
                 {
                     if(NewLizards.newLizards[j].name == DataManager.templates[i].type.ToString())
                     {
-                        extraLizard = false;
+                        builtInLizard = false;
                         break;
                     }
                 }
                 // Defaults for lizards not added through NewLizards are written to the
                 // DefaultLizards folder on every setup. They therefore always match the game's
                 // parameters as the first setup that found the type read them.
-                if(extraLizard)
+                if(builtInLizard)
                 {
                     DataManager.SaveLizardConfig(type, DataManager.defaultConfig[i], RWCustom.Custom.RootFolderDirectory() + "/ModConfigs/LizardCustomizer/DefaultLizards/",true);
                 }
@@ -306,7 +306,7 @@ namespace LizardCustomizer
                 {
                     
                     DataManager.SaveLizardConfig(type, DataManager.defaultConfig[i], "", true);
-                    if(extraLizard)
+                    if(builtInLizard)
                     {
                         DataManager.configged[i] = DataManager.ConfigFromParams(DataManager.templates[i].breedParameters as LizardBreedParams, DataManager.templates[i]);
                     }

@@ -94,18 +94,18 @@ public static class NewLizards
             return;
         }
         DirectoryInfo dir = new(newLizPath);
-        DirectoryInfo[] dirInfo = dir.GetDirectories();
-        foreach (DirectoryInfo packDir in dirInfo)
+        DirectoryInfo[] packDirs = dir.GetDirectories();
+        foreach (DirectoryInfo packDir in packDirs)
         {
             string lizardDirectoryPath = newLizPath + "/" + packDir.Name + "/CustomLizards";
             if (Directory.Exists(lizardDirectoryPath))
             {
-                DirectoryInfo dir2 = new(lizardDirectoryPath);
-                FileInfo[] fileInfo = dir2.GetFiles("*.liz");
-                foreach (FileInfo lizFile in fileInfo)
+                DirectoryInfo lizardDir = new(lizardDirectoryPath);
+                FileInfo[] lizFiles = lizardDir.GetFiles("*.liz");
+                foreach (FileInfo lizFile in lizFiles)
                 {
                     NewLizardInfo liz = new();
-                    bool addLiz = false;
+                    bool alreadyFound = false;
                     // Strips the four-character ".liz" extension, e.g. "Frost.liz" becomes
                     // "Frost". This name is also used as the enum name.
                     string filename = lizFile.Name.Substring(0, lizFile.Name.Length - 4);
@@ -135,11 +135,11 @@ public static class NewLizards
                         if (filename == newLizards[i].name)
                         {
                             liz = newLizards[i];
-                            addLiz = true;
+                            alreadyFound = true;
                             break;
                         }
                     }
-                    if (!addLiz && accepted)
+                    if (!alreadyFound && accepted)
                     {
                         // A breed seen for the first time flags the arena setup for reset. A breed
                         // from a switched-off pack is never added, so it does not count as seen.
@@ -159,7 +159,7 @@ public static class NewLizards
                     }
                     // A new breed from a switched-off pack is never added. An existing entry stays
                     // in the list with active set to false.
-                    if (accepted && !addLiz)
+                    if (accepted && !alreadyFound)
                     {
                         newLizards.Add(liz);
                     }
@@ -224,28 +224,14 @@ public static class NewLizards
         var newLizTemplates = new List<CreatureTemplate>();
         // Existing templates are copied so the array can be rebuilt with the new breeds included.
         newLizTemplates.AddRange(StaticWorld.creatureTemplates);
-        var dynamicTileResistances = new List<TileTypeResistance>();
-        var dynamicTileConnectionResistances = new List<TileConnectionResistance>();
 
-        CreatureTemplate redLizTemplate = null;
-        foreach (CreatureTemplate cret in newLizTemplates)
+        CreatureTemplate pinkAncestor = null;
+        foreach (CreatureTemplate template in newLizTemplates)
         {
-            if (cret.type == CreatureTemplate.Type.BlueLizard)
-            {
-                redLizTemplate = cret;
-            }
-        }
-
-        dynamicTileResistances.Clear();
-        dynamicTileConnectionResistances.Clear();
-
-        CreatureTemplate redAncestor = null;
-        foreach (CreatureTemplate cret in newLizTemplates)
-        {
-            if (cret.type == CreatureTemplate.Type.PinkLizard)
+            if (template.type == CreatureTemplate.Type.PinkLizard)
             {
                 // New breeds take the Pink lizard's ancestor as their own.
-                redAncestor = cret.ancestor;
+                pinkAncestor = template.ancestor;
             }
         }
 
@@ -254,7 +240,7 @@ public static class NewLizards
         {
             // This call goes through the hook above, which builds a Pink-based template for the
             // new type.
-            newLizTemplates.Add(LizardBreeds.BreedTemplate(newLizards[i].type, redAncestor, null, null, null));
+            newLizTemplates.Add(LizardBreeds.BreedTemplate(newLizards[i].type, pinkAncestor, null, null, null));
             newLizTemplates[newLizTemplates.Count - 1].name = newLizards[i].name;
         }
 
@@ -300,9 +286,9 @@ public static class NewLizards
 
         for (int i = 0; i < StaticWorld.creatureTemplates.Length; i++)
         {
-            var type1 = StaticWorld.creatureTemplates[i].type;
+            var slotType = StaticWorld.creatureTemplates[i].type;
             // Logs every slot with its relationship count, or NULL when the array is missing.
-            Debug.Log($"{i}: {type1}, {StaticWorld.creatureTemplates[i].relationships?.Length.ToString() ?? "NULL"} relationships");
+            Debug.Log($"{i}: {slotType}, {StaticWorld.creatureTemplates[i].relationships?.Length.ToString() ?? "NULL"} relationships");
         }
         #endregion
     }

@@ -20,14 +20,14 @@ namespace LizardCustomizer
 
         static bool Unlock(On.MultiplayerUnlocks.orig_SandboxItemUnlocked orig, MultiplayerUnlocks self, MultiplayerUnlocks.SandboxUnlockID unlock)
         {
-            bool boolean = false;
+            bool unlocked = false;
             // There is no early exit: any matching entry with alwaysUnlocked makes it unlocked,
             // and orig runs only when none does.
             for (int i = 0; i < NewLizards.newLizards.Count; i++)
             {
-                boolean = boolean || (unlock == NewLizards.newLizards[i].unlockID && NewLizards.newLizards[i].alwaysUnlocked);
+                unlocked = unlocked || (unlock == NewLizards.newLizards[i].unlockID && NewLizards.newLizards[i].alwaysUnlocked);
             }
-            return (boolean || orig(self, unlock));
+            return (unlocked || orig(self, unlock));
         }
 
         static MultiplayerUnlocks.SandboxUnlockID SandboxUnlockForSymbolData(On.MultiplayerUnlocks.orig_SandboxUnlockForSymbolData orig, IconSymbol.IconSymbolData data)
