@@ -1,4 +1,3 @@
-using Partiality.Modloader;
 using RWCustom;
 using System.IO;
 using System;
@@ -19,7 +18,7 @@ namespace LizardCustomizer
         /// </summary>
         public static LizardCustomizerOI lizardCustomizerOI;
 
-        public LizardCustomizerOI() : base((PartialityMod)LizardCustomizer.mod)
+        public LizardCustomizerOI() : base(LizardCustomizer.mod)
         {
 
         }
@@ -68,9 +67,9 @@ namespace LizardCustomizer
             newLizardWarning.color = Color.yellow;
             Tabs[0].AddItems(newLizardWarning);
 
-            Tabs[0].AddItems(new UIelement[1] { new OpLabel(0, 575, "Lizard Customizer", true) });
-            Tabs[0].AddItems(new UIelement[1] { new OpLabel(175, 575, LizardCustomizer.version, false) });
-            Tabs[0].AddItems(new UIelement[1] { new OpLabel(0, 560, "by Jane Roe & John Doe", false) });
+            Tabs[0].AddItems(new OpLabel(0, 575, "Lizard Customizer", true));
+            Tabs[0].AddItems(new OpLabel(175, 575, LizardCustomizer.version, false));
+            Tabs[0].AddItems(new OpLabel(0, 560, "by Jane Roe & John Doe", false));
 
 
             // This matches the combo's default, so the first Update does not treat it as a change.
@@ -95,15 +94,15 @@ namespace LizardCustomizer
             Tabs[0].AddItems(saveButton);
 
             pos = new Vector2(240,570);
-            toughness = new OpFloatSlider(pos, "toughness", new IntVector2(0, 250), Mathf.RoundToInt(10));
+            toughness = new OpFloatSlider(pos, "toughness", new IntVector2(0, 250), 10);
             Tabs[0].AddItems(toughness, new OpLabel(pos.x + 260, pos.y + 5, "Toughness"));
             pos += new Vector2(0, -30);
 
-            stunToughness = new OpFloatSlider(pos, "stunToughness", new IntVector2(0, 250), Mathf.RoundToInt(10));
+            stunToughness = new OpFloatSlider(pos, "stunToughness", new IntVector2(0, 250), 10);
             Tabs[0].AddItems(stunToughness, new OpLabel(pos.x + 260, pos.y + 5, "Stun Toughness"));
             pos += new Vector2(0, -30);
 
-            tamingDifficulty = new OpFloatSlider(pos, "tamingDifficulty", new IntVector2(0, 250), Mathf.RoundToInt(10));
+            tamingDifficulty = new OpFloatSlider(pos, "tamingDifficulty", new IntVector2(0, 250), 10);
             Tabs[0].AddItems(tamingDifficulty, new OpLabel(pos.x + 260, pos.y + 5, "Taming Difficulty"));
 
             //Headimage
@@ -989,7 +988,7 @@ namespace LizardCustomizer
                 SelectedLizard();
             }
 
-            int index5 = DataManager.IndexOfString(selectedLizard.value);
+            int lizardIndex = DataManager.IndexOfString(selectedLizard.value);
 
 
             // Everything below this needs the controls to hold loaded values, so frame 1 stops
@@ -1026,39 +1025,39 @@ namespace LizardCustomizer
             Color newDarkColor;
             Color newColor;
 
-            // SinValue is in 0..1, so num is one of 0, 1, 2 or 3. It cycles the head sprite's
+            // SinValue is in 0..1, so headFrame is one of 0, 1, 2 or 3. It cycles the head sprite's
             // angle frame. Example: at t = π/2 the sine gives 1, which yields 3.
-            var num = Mathf.RoundToInt((SinValue(timer * 0.1f) * 3f));
+            var headFrame = Mathf.RoundToInt((SinValue(timer * 0.1f) * 3f));
 
             // The preview flips once each time the cycle reaches frame 3. headImageFlip2 latches
             // so that it does not flip on every frame spent at 3.
-            if (num == 3 && !headImageFlip2)
+            if (headFrame == 3 && !headImageFlip2)
             {
                 headImageFlip = !headImageFlip;
                 headImageFlip2 = true;
             }
 
-            if (num != 3)
+            if (headFrame != 3)
             {
                 headImageFlip2 = false;
             }
 
             // This leaves 0..3 unchanged and keeps the index within the four sprite frames if the
             // amplitude above is ever raised.
-            num %= 4;
+            headFrame %= 4;
 
             // The drop checkbox only applies to some terrain, so it is hidden for Wall and
             // Ceiling. For Corridor the same setting is shown as "Turn".
             if (!Tabs[MovementTab].isHidden)
             {
-                bool bot = true;
+                bool showDrop = true;
 
                 if(selectedMovement.value == "Wall" || selectedMovement.value == "Ceiling")
                 {
-                    bot = false;
+                    showDrop = false;
                 }
 
-                if (bot)
+                if (showDrop)
                 {
                     canDropLabel.Show();
                     canDrop.Show();
@@ -1077,65 +1076,65 @@ namespace LizardCustomizer
             // Lizards with their own atlas use an element named "LC" + template name + part +
             // frame when one exists. For any missing part, they fall back to the standard sprite
             // with the chosen variant, such as "LizardJaw2.1".
-            if (DataManager.defaultConfig[index5].hasAtlas)
+            if (DataManager.defaultConfig[lizardIndex].hasAtlas)
             {
-                string a = "LC" + DataManager.defaultConfig[index5].templateName + "Jaw" + num;
-                if (Futile.atlasManager.DoesContainElementWithName(a))
+                string elementName = "LC" + DataManager.defaultConfig[lizardIndex].templateName + "Jaw" + headFrame;
+                if (Futile.atlasManager.DoesContainElementWithName(elementName))
                 {
-                    headImage[0].ChangeElement(a);
+                    headImage[0].ChangeElement(elementName);
                 }
                 else
                 {
-                    headImage[0].ChangeElement("LizardJaw" + num + "." + jaw.valueInt);
+                    headImage[0].ChangeElement("LizardJaw" + headFrame + "." + jaw.valueInt);
                 }
 
-                a = "LC" + DataManager.defaultConfig[index5].templateName + "LowerTeeth" + num;
-                if (Futile.atlasManager.DoesContainElementWithName(a))
+                elementName = "LC" + DataManager.defaultConfig[lizardIndex].templateName + "LowerTeeth" + headFrame;
+                if (Futile.atlasManager.DoesContainElementWithName(elementName))
                 {
-                    headImage[1].ChangeElement(a);
+                    headImage[1].ChangeElement(elementName);
                 }
                 else
                 {
-                    headImage[1].ChangeElement("LizardLowerTeeth" + num + "." + lowerTeeth.valueInt);
+                    headImage[1].ChangeElement("LizardLowerTeeth" + headFrame + "." + lowerTeeth.valueInt);
                 }
 
-                a = "LC" + DataManager.defaultConfig[index5].templateName + "UpperTeeth" + num;
-                if (Futile.atlasManager.DoesContainElementWithName(a))
+                elementName = "LC" + DataManager.defaultConfig[lizardIndex].templateName + "UpperTeeth" + headFrame;
+                if (Futile.atlasManager.DoesContainElementWithName(elementName))
                 {
-                    headImage[2].ChangeElement(a);
+                    headImage[2].ChangeElement(elementName);
                 }
                 else
                 {
-                    headImage[2].ChangeElement("LizardUpperTeeth" + num + "." + upperTeeth.valueInt);
+                    headImage[2].ChangeElement("LizardUpperTeeth" + headFrame + "." + upperTeeth.valueInt);
                 }
 
-                a = "LC" + DataManager.defaultConfig[index5].templateName + "Head" + num;
-                if (Futile.atlasManager.DoesContainElementWithName(a))
+                elementName = "LC" + DataManager.defaultConfig[lizardIndex].templateName + "Head" + headFrame;
+                if (Futile.atlasManager.DoesContainElementWithName(elementName))
                 {
-                    headImage[3].ChangeElement(a);
+                    headImage[3].ChangeElement(elementName);
                 }
                 else
                 {
-                    headImage[3].ChangeElement("LizardHead" + num + "." + head.valueInt);
+                    headImage[3].ChangeElement("LizardHead" + headFrame + "." + head.valueInt);
                 }
 
-                a = "LC" + DataManager.defaultConfig[index5].templateName + "Eyes" + num;
-                if (Futile.atlasManager.DoesContainElementWithName(a))
+                elementName = "LC" + DataManager.defaultConfig[lizardIndex].templateName + "Eyes" + headFrame;
+                if (Futile.atlasManager.DoesContainElementWithName(elementName))
                 {
-                    headImage[4].ChangeElement(a);
+                    headImage[4].ChangeElement(elementName);
                 }
                 else
                 {
-                    headImage[4].ChangeElement("LizardEyes" + num + "." + eyes.valueInt);
+                    headImage[4].ChangeElement("LizardEyes" + headFrame + "." + eyes.valueInt);
                 }
             }
             else
             {
-                headImage[0].ChangeElement("LizardJaw" + num + "." + jaw.valueInt);
-                headImage[1].ChangeElement("LizardLowerTeeth" + num + "." + lowerTeeth.valueInt);
-                headImage[2].ChangeElement("LizardUpperTeeth" + num + "." + upperTeeth.valueInt);
-                headImage[3].ChangeElement("LizardHead" + num + "." + head.valueInt);
-                headImage[4].ChangeElement("LizardEyes" + num + "." + eyes.valueInt);
+                headImage[0].ChangeElement("LizardJaw" + headFrame + "." + jaw.valueInt);
+                headImage[1].ChangeElement("LizardLowerTeeth" + headFrame + "." + lowerTeeth.valueInt);
+                headImage[2].ChangeElement("LizardUpperTeeth" + headFrame + "." + upperTeeth.valueInt);
+                headImage[3].ChangeElement("LizardHead" + headFrame + "." + head.valueInt);
+                headImage[4].ChangeElement("LizardEyes" + headFrame + "." + eyes.valueInt);
             }
 
             // This is a near-black default for the dark parts of the head.
@@ -1261,8 +1260,8 @@ namespace LizardCustomizer
         /// </summary>
         public static float WrappedVariation(float baseValue, float maxDeviation, float k, float shift, float shift2)
         {
-            var num = baseValue + RandomDeviation(k, shift, shift2) * maxDeviation + 1f;
-            return num - Mathf.Floor(num);
+            var value = baseValue + RandomDeviation(k, shift, shift2) * maxDeviation + 1f;
+            return value - Mathf.Floor(value);
         }
 
         /// <summary>
@@ -1286,22 +1285,22 @@ namespace LizardCustomizer
         /// </summary>
         public void SaveMovement()
         {
-            int num = 0;
+            int slot = 0;
             for (int i = 0; i < DataManager.movementTypeList.Count; i++)
             {
                 if (lastSelectedMovement == DataManager.movementTypeList[i].name)
                 {
-                    num = DataManager.movementTypeList[i].value - 1;
+                    slot = DataManager.movementTypeList[i].value - 1;
                     break;
                 }
             }
 
-            movementHolder[num].allow = allowMovement.valueBool;
-            movementHolder[num].speed = movementSpeeds[0].valueInt;
-            movementHolder[num].horizontal = movementSpeeds[1].valueInt;
-            movementHolder[num].up = movementSpeeds[2].valueInt;
-            movementHolder[num].down = movementSpeeds[3].valueInt;
-            movementHolder[num].canDrop = canDrop.valueBool;
+            movementHolder[slot].allow = allowMovement.valueBool;
+            movementHolder[slot].speed = movementSpeeds[0].valueInt;
+            movementHolder[slot].horizontal = movementSpeeds[1].valueInt;
+            movementHolder[slot].up = movementSpeeds[2].valueInt;
+            movementHolder[slot].down = movementSpeeds[3].valueInt;
+            movementHolder[slot].canDrop = canDrop.valueBool;
         }
 
         /// <summary>
@@ -1311,22 +1310,22 @@ namespace LizardCustomizer
         public void LoadMovement()
         {
             lastSelectedMovement = selectedMovement.value;
-            int num = 0;
+            int slot = 0;
             for (int i = 0; i < DataManager.movementTypeList.Count; i++)
             {
                 if (selectedMovement.value == DataManager.movementTypeList[i].name)
                 {
-                    num = DataManager.movementTypeList[i].value - 1;
+                    slot = DataManager.movementTypeList[i].value - 1;
                     break;
                 }
             }
 
-            allowMovement.valueBool = movementHolder[num].allow;
-            movementSpeeds[0].valueInt = movementHolder[num].speed;
-            movementSpeeds[1].valueInt = movementHolder[num].horizontal;
-            movementSpeeds[2].valueInt = movementHolder[num].up;
-            movementSpeeds[3].valueInt = movementHolder[num].down;
-            canDrop.valueBool = movementHolder[num].canDrop;
+            allowMovement.valueBool = movementHolder[slot].allow;
+            movementSpeeds[0].valueInt = movementHolder[slot].speed;
+            movementSpeeds[1].valueInt = movementHolder[slot].horizontal;
+            movementSpeeds[2].valueInt = movementHolder[slot].up;
+            movementSpeeds[3].valueInt = movementHolder[slot].down;
+            canDrop.valueBool = movementHolder[slot].canDrop;
         }
 
         public void SelectedCosmetic()
@@ -1341,36 +1340,36 @@ namespace LizardCustomizer
         /// </summary>
         public void SaveCosmetic()
         {
-            int num = 0;
+            int slot = 0;
             for (int i = 0; i < DataManager.cosmeticsList.Count; i++)
             {
                 if (lastSelectedCosmetic == DataManager.cosmeticsList[i].name)
                 {
-                    num = i;
+                    slot = i;
                     break;
                 }
             }
 
             // The chance is stored as a fraction: a slider at 40 with divBy 100 would give 0.4.
-            cosmeticChances[num] = cosmeticChance.valueInt / (float)cosmeticChance.divBy;
-            cosmeticMultis[num] = cosmeticMulti.valueInt;
+            cosmeticChances[slot] = cosmeticChance.valueInt / cosmeticChance.divBy;
+            cosmeticMultis[slot] = cosmeticMulti.valueInt;
         }
 
         public void LoadCosmetic()
         {
             lastSelectedCosmetic = selectedCosmetic.value;
-            int num = 0;
+            int slot = 0;
             for (int i = 0; i < DataManager.cosmeticsList.Count; i++)
             {
                 if (selectedCosmetic.value == DataManager.cosmeticsList[i].name)
                 {
-                    num = i;
+                    slot = i;
                     break;
                 }
             }
 
-            cosmeticChance.valueInt = Mathf.RoundToInt(cosmeticChances[num] * cosmeticChance.divBy);
-            cosmeticMulti.valueInt = cosmeticMultis[num];
+            cosmeticChance.valueInt = Mathf.RoundToInt(cosmeticChances[slot] * cosmeticChance.divBy);
+            cosmeticMulti.valueInt = cosmeticMultis[slot];
         }
 
         /// <summary>
@@ -1421,8 +1420,8 @@ namespace LizardCustomizer
                     if (fileName.value != "Default")
                     {
                         bool alreadyExist = false;
-                        int indexd = 0;
-                        // Looks for the name among the existing items. indexd ends one past the
+                        int nextIndex = 0;
+                        // Looks for the name among the existing items. nextIndex ends one past the
                         // last index, so a new entry gets the next number. For example, three
                         // items give index 3.
                         for (int i = 0; i < selectedPacks.GetItemList().Length; i++)
@@ -1431,13 +1430,13 @@ namespace LizardCustomizer
                             {
                                 alreadyExist = true;
                             }
-                            indexd = i + 1;
+                            nextIndex = i + 1;
                         }
                         if (!alreadyExist)
                         {
                             selectedPacks.AddItems(false, new ListItem[1]
                             {
-                                new ListItem(fileName.value, indexd)
+                                new ListItem(fileName.value, nextIndex)
                             });
                         }
 
@@ -1515,58 +1514,58 @@ namespace LizardCustomizer
 
             int index = DataManager.IndexOfString(type);
 
-            DataManager.configged[index].toughness = toughness.valueInt / ((float)toughness.divBy);
-            DataManager.configged[index].stunToughness = stunToughness.valueInt / ((float)stunToughness.divBy);
-            DataManager.configged[index].tamingDifficulty = tamingDifficulty.valueInt / ((float)tamingDifficulty.divBy);
-            DataManager.configged[index].bodyMass = bodyMass.valueInt / ((float)bodyMass.divBy);
-            DataManager.configged[index].bodySizeFac = bodySizeFac.valueInt / ((float)bodySizeFac.divBy);
-            DataManager.configged[index].floorLeverage = floorLeverage.valueInt / ((float)floorLeverage.divBy);
-            DataManager.configged[index].maxMusclePower = maxMusclePower.valueInt / ((float)maxMusclePower.divBy);
-            DataManager.configged[index].wiggleSpeed = wiggleSpeed.valueInt / ((float)wiggleSpeed.divBy);
+            DataManager.configged[index].toughness = toughness.valueInt / toughness.divBy;
+            DataManager.configged[index].stunToughness = stunToughness.valueInt / stunToughness.divBy;
+            DataManager.configged[index].tamingDifficulty = tamingDifficulty.valueInt / tamingDifficulty.divBy;
+            DataManager.configged[index].bodyMass = bodyMass.valueInt / bodyMass.divBy;
+            DataManager.configged[index].bodySizeFac = bodySizeFac.valueInt / bodySizeFac.divBy;
+            DataManager.configged[index].floorLeverage = floorLeverage.valueInt / floorLeverage.divBy;
+            DataManager.configged[index].maxMusclePower = maxMusclePower.valueInt / maxMusclePower.divBy;
+            DataManager.configged[index].wiggleSpeed = wiggleSpeed.valueInt / wiggleSpeed.divBy;
             // The integer fields are rounded after scaling. With divBy 1, a slider at 7 stores 7.
             // With divBy 10, a slider at 25 would give 2.5 and round to 2.
-            DataManager.configged[index].wiggleDelay = Mathf.RoundToInt(wiggleDelay.valueInt / (float)wiggleDelay.divBy);
-            DataManager.configged[index].bodyStiffnes = bodyStiffnes.valueInt / ((float)bodyStiffnes.divBy);
-            DataManager.configged[index].swimSpeed = swimSpeed.valueInt / ((float)swimSpeed.divBy);
-            DataManager.configged[index].waterFriction = waterFriction.valueInt / ((float)waterFriction.divBy);
+            DataManager.configged[index].wiggleDelay = Mathf.RoundToInt(wiggleDelay.valueInt / wiggleDelay.divBy);
+            DataManager.configged[index].bodyStiffnes = bodyStiffnes.valueInt / bodyStiffnes.divBy;
+            DataManager.configged[index].swimSpeed = swimSpeed.valueInt / swimSpeed.divBy;
+            DataManager.configged[index].waterFriction = waterFriction.valueInt / waterFriction.divBy;
             DataManager.configged[index].meatPoints = meatPoints.valueInt;
-            DataManager.configged[index].headSize = headSize.valueInt / ((float)headSize.divBy);
-            DataManager.configged[index].headShieldAngle = headShieldAngle.valueInt / ((float)headShieldAngle.divBy);
-            DataManager.configged[index].neckStiffness = neckStiffness.valueInt / ((float)neckStiffness.divBy);
-            DataManager.configged[index].limbSize = limbSize.valueInt / ((float)limbSize.divBy);
-            DataManager.configged[index].stepLength = stepLength.valueInt / ((float)stepLength.divBy);
-            DataManager.configged[index].liftFeet = liftFeet.valueInt / ((float)liftFeet.divBy);
-            DataManager.configged[index].feetDown = feetDown.valueInt / ((float)feetDown.divBy);
-            DataManager.configged[index].noGripSpeed = noGripSpeed.valueInt / ((float)noGripSpeed.divBy);
-            DataManager.configged[index].limbSpeed = limbSpeed.valueInt / ((float)limbSpeed.divBy);
-            DataManager.configged[index].limbQuickness = limbQuickness.valueInt / ((float)limbQuickness.divBy);
-            DataManager.configged[index].limbGripDelay = Mathf.RoundToInt(limbGripDelay.valueInt / (float)limbGripDelay.divBy);
-            DataManager.configged[index].legPairDisplacement = legPairDisplacement.valueInt / ((float)legPairDisplacement.divBy);
-            DataManager.configged[index].regainFootingCounter = Mathf.RoundToInt(regainFootingCounter.valueInt / (float)regainFootingCounter.divBy);
-            DataManager.configged[index].walkBob = walkBob.valueInt / ((float)walkBob.divBy);
+            DataManager.configged[index].headSize = headSize.valueInt / headSize.divBy;
+            DataManager.configged[index].headShieldAngle = headShieldAngle.valueInt / headShieldAngle.divBy;
+            DataManager.configged[index].neckStiffness = neckStiffness.valueInt / neckStiffness.divBy;
+            DataManager.configged[index].limbSize = limbSize.valueInt / limbSize.divBy;
+            DataManager.configged[index].stepLength = stepLength.valueInt / stepLength.divBy;
+            DataManager.configged[index].liftFeet = liftFeet.valueInt / liftFeet.divBy;
+            DataManager.configged[index].feetDown = feetDown.valueInt / feetDown.divBy;
+            DataManager.configged[index].noGripSpeed = noGripSpeed.valueInt / noGripSpeed.divBy;
+            DataManager.configged[index].limbSpeed = limbSpeed.valueInt / limbSpeed.divBy;
+            DataManager.configged[index].limbQuickness = limbQuickness.valueInt / limbQuickness.divBy;
+            DataManager.configged[index].limbGripDelay = Mathf.RoundToInt(limbGripDelay.valueInt / limbGripDelay.divBy);
+            DataManager.configged[index].legPairDisplacement = legPairDisplacement.valueInt / legPairDisplacement.divBy;
+            DataManager.configged[index].regainFootingCounter = Mathf.RoundToInt(regainFootingCounter.valueInt / regainFootingCounter.divBy);
+            DataManager.configged[index].walkBob = walkBob.valueInt / walkBob.divBy;
             DataManager.configged[index].smoothenLegMovement = smoothenLegMovement.valueBool;
-            DataManager.configged[index].biteDamage = biteDamage.valueInt / ((float)biteDamage.divBy);
-            DataManager.configged[index].biteDamageChance = biteDamageChance.valueInt / ((float)biteDamageChance.divBy);
-            DataManager.configged[index].biteChance = biteChance.valueInt / ((float)biteChance.divBy);
-            DataManager.configged[index].attemptBiteRadius = attemptBiteRadius.valueInt / ((float)attemptBiteRadius.divBy);
-            DataManager.configged[index].biteDelay = Mathf.RoundToInt(biteDelay.valueInt / (float)biteDelay.divBy);
-            DataManager.configged[index].biteInFront = biteInFront.valueInt / ((float)biteInFront.divBy);
-            DataManager.configged[index].biteRadBonus = biteRadBonus.valueInt / ((float)biteRadBonus.divBy);
-            DataManager.configged[index].biteHomingSpeed = biteHomingSpeed.valueInt / ((float)biteHomingSpeed.divBy);
-            DataManager.configged[index].getFreeBiteChance = getFreeBiteChance.valueInt / ((float)getFreeBiteChance.divBy);
-            DataManager.configged[index].biteDominance = biteDominance.valueInt / ((float)biteDominance.divBy);
-            DataManager.configged[index].loungeSpeed = loungeSpeed.valueInt / ((float)loungeSpeed.divBy);
-            DataManager.configged[index].loungeTendensy = loungeTendensy.valueInt / ((float)loungeTendensy.divBy);
-            DataManager.configged[index].loungeDistance = loungeDistance.valueInt / ((float)loungeDistance.divBy);
-            DataManager.configged[index].postLoungeStun = Mathf.RoundToInt(postLoungeStun.valueInt / (float)postLoungeStun.divBy);
-            DataManager.configged[index].riskOfDoubleLoungeDelay = riskOfDoubleLoungeDelay.valueInt / ((float)riskOfDoubleLoungeDelay.divBy);
-            DataManager.configged[index].loungeDelay = Mathf.RoundToInt(loungeDelay.valueInt / (float)loungeDelay.divBy);
-            DataManager.configged[index].loungeJumpyness = loungeJumpyness.valueInt / ((float)loungeJumpyness.divBy);
-            DataManager.configged[index].loungeMaximumFrames = Mathf.RoundToInt(loungeMaximumFrames.valueInt / (float)loungeMaximumFrames.divBy);
-            DataManager.configged[index].loungePropulsionFrames = Mathf.RoundToInt(loungePropulsionFrames.valueInt / (float)loungePropulsionFrames.divBy);
-            DataManager.configged[index].preLoungeCrouchMovement = preLoungeCrouchMovement.valueInt / ((float)preLoungeCrouchMovement.divBy);
-            DataManager.configged[index].preLoungeCrouch = Mathf.RoundToInt(preLoungeCrouch.valueInt / (float)preLoungeCrouch.divBy);
-            DataManager.configged[index].findLoungeDirection = findLoungeDirection.valueInt / ((float)findLoungeDirection.divBy);
+            DataManager.configged[index].biteDamage = biteDamage.valueInt / biteDamage.divBy;
+            DataManager.configged[index].biteDamageChance = biteDamageChance.valueInt / biteDamageChance.divBy;
+            DataManager.configged[index].biteChance = biteChance.valueInt / biteChance.divBy;
+            DataManager.configged[index].attemptBiteRadius = attemptBiteRadius.valueInt / attemptBiteRadius.divBy;
+            DataManager.configged[index].biteDelay = Mathf.RoundToInt(biteDelay.valueInt / biteDelay.divBy);
+            DataManager.configged[index].biteInFront = biteInFront.valueInt / biteInFront.divBy;
+            DataManager.configged[index].biteRadBonus = biteRadBonus.valueInt / biteRadBonus.divBy;
+            DataManager.configged[index].biteHomingSpeed = biteHomingSpeed.valueInt / biteHomingSpeed.divBy;
+            DataManager.configged[index].getFreeBiteChance = getFreeBiteChance.valueInt / getFreeBiteChance.divBy;
+            DataManager.configged[index].biteDominance = biteDominance.valueInt / biteDominance.divBy;
+            DataManager.configged[index].loungeSpeed = loungeSpeed.valueInt / loungeSpeed.divBy;
+            DataManager.configged[index].loungeTendensy = loungeTendensy.valueInt / loungeTendensy.divBy;
+            DataManager.configged[index].loungeDistance = loungeDistance.valueInt / loungeDistance.divBy;
+            DataManager.configged[index].postLoungeStun = Mathf.RoundToInt(postLoungeStun.valueInt / postLoungeStun.divBy);
+            DataManager.configged[index].riskOfDoubleLoungeDelay = riskOfDoubleLoungeDelay.valueInt / riskOfDoubleLoungeDelay.divBy;
+            DataManager.configged[index].loungeDelay = Mathf.RoundToInt(loungeDelay.valueInt / loungeDelay.divBy);
+            DataManager.configged[index].loungeJumpyness = loungeJumpyness.valueInt / loungeJumpyness.divBy;
+            DataManager.configged[index].loungeMaximumFrames = Mathf.RoundToInt(loungeMaximumFrames.valueInt / loungeMaximumFrames.divBy);
+            DataManager.configged[index].loungePropulsionFrames = Mathf.RoundToInt(loungePropulsionFrames.valueInt / loungePropulsionFrames.divBy);
+            DataManager.configged[index].preLoungeCrouchMovement = preLoungeCrouchMovement.valueInt / preLoungeCrouchMovement.divBy;
+            DataManager.configged[index].preLoungeCrouch = Mathf.RoundToInt(preLoungeCrouch.valueInt / preLoungeCrouch.divBy);
+            DataManager.configged[index].findLoungeDirection = findLoungeDirection.valueInt / findLoungeDirection.divBy;
             DataManager.configged[index].canExitLoungeWarmUp = canExitLoungeWarmUp.valueBool;
             DataManager.configged[index].canExitLounge = canExitLounge.valueBool;
             DataManager.configged[index].antennas = antennas.valueBool;
@@ -1584,14 +1583,14 @@ namespace LizardCustomizer
                     break;
                 }
             }
-            DataManager.configged[index].perfectVisionAngle = perfectVisionAngle.valueInt / ((float)perfectVisionAngle.divBy);
-            DataManager.configged[index].periferalVisionAngle = periferalVisionAngle.valueInt / ((float)periferalVisionAngle.divBy);
-            DataManager.configged[index].visualRadius = visualRadius.valueInt / ((float)visualRadius.divBy);
-            DataManager.configged[index].waterVision = waterVision.valueInt / ((float)waterVision.divBy);
-            DataManager.configged[index].throughSurfaceVision = throughSurfaceVision.valueInt / ((float)throughSurfaceVision.divBy);
-            DataManager.configged[index].movementBasedVision = movementBasedVision.valueInt / ((float)movementBasedVision.divBy);
-            DataManager.configged[index].framesBetweenLookFocusChange = Mathf.RoundToInt(framesBetweenLookFocusChange.valueInt / (float)framesBetweenLookFocusChange.divBy);
-            DataManager.configged[index].hearingMultiplier = hearingMultiplier.valueInt / ((float)hearingMultiplier.divBy);
+            DataManager.configged[index].perfectVisionAngle = perfectVisionAngle.valueInt / perfectVisionAngle.divBy;
+            DataManager.configged[index].periferalVisionAngle = periferalVisionAngle.valueInt / periferalVisionAngle.divBy;
+            DataManager.configged[index].visualRadius = visualRadius.valueInt / visualRadius.divBy;
+            DataManager.configged[index].waterVision = waterVision.valueInt / waterVision.divBy;
+            DataManager.configged[index].throughSurfaceVision = throughSurfaceVision.valueInt / throughSurfaceVision.divBy;
+            DataManager.configged[index].movementBasedVision = movementBasedVision.valueInt / movementBasedVision.divBy;
+            DataManager.configged[index].framesBetweenLookFocusChange = Mathf.RoundToInt(framesBetweenLookFocusChange.valueInt / framesBetweenLookFocusChange.divBy);
+            DataManager.configged[index].hearingMultiplier = hearingMultiplier.valueInt / hearingMultiplier.divBy;
             Color setColor = OpColorPicker.HexToColor(standardColor.value);
             DataManager.configged[index].standardColorR = setColor.r;
             DataManager.configged[index].standardColorG = setColor.g;
@@ -1656,7 +1655,7 @@ namespace LizardCustomizer
                 DataManager.configged[index].terrainSpeedsDown[i + 1] = movementHolder[i].down / 100f;
                 DataManager.configged[index].canDropFromTiles[i + 1] = movementHolder[i].canDrop;
             }
-            DataManager.configged[index].baseSpeed = baseSpeed.valueInt / ((float)baseSpeed.divBy);
+            DataManager.configged[index].baseSpeed = baseSpeed.valueInt / baseSpeed.divBy;
             DataManager.configged[index].idleCounterSubtractWhenCloseToIdlePos = idleCounterSubtractWhenCloseToIdlePos.valueInt;
             DataManager.configged[index].waterPathingResistance = waterPathingResistance.valueFloat / waterPathingResistance.divBy;
 
@@ -1893,38 +1892,38 @@ namespace LizardCustomizer
             selectedMovement.value = "Floor";
             selectedCosmetic.value = "AxolotlGills";
 
-            // num2 only counts entries whose name matches a live creature template, so rows are
+            // row only counts entries whose name matches a live creature template, so rows are
             // filled in order from the top. Saved names with no matching template are skipped.
-            int num2 = 0;
+            int row = 0;
             for (int i = 0; i < DataManager.configged[index].relationshipWithType.Length; i++)
             {
                 for (int j = 0; j < StaticWorld.creatureTemplates.Length; j++)
                 {
                     if (StaticWorld.creatureTemplates[j].type.ToString() == DataManager.configged[index].relationshipWithType[i])
                     {
-                        relationships[num2].withTypeLabel.text = DataManager.configged[index].relationshipWithType[i];
+                        relationships[row].withTypeLabel.text = DataManager.configged[index].relationshipWithType[i];
 
                         for (int k = 0; k < DataManager.relationshipTypeList.Count; k++)
                         {
                             if (DataManager.configged[index].relationshipMeToItType[i] == DataManager.relationshipTypeList[k].value)
                             {
-                                relationships[num2].meToItRel.value = DataManager.relationshipTypeList[k].name;
+                                relationships[row].meToItRel.value = DataManager.relationshipTypeList[k].name;
                                 break;
                             }
                         }
-                        relationships[num2].meToItIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipMeToItIntensity[i] * baseVal);
+                        relationships[row].meToItIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipMeToItIntensity[i] * baseVal);
 
                         for (int k = 0; k < DataManager.relationshipTypeList.Count; k++)
                         {
                             if (DataManager.configged[index].relationshipItToMeType[i] == DataManager.relationshipTypeList[k].value)
                             {
-                                relationships[num2].itToMeRel.value = DataManager.relationshipTypeList[k].name;
+                                relationships[row].itToMeRel.value = DataManager.relationshipTypeList[k].name;
                                 break;
                             }
                         }
-                        relationships[num2].itToMeIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipItToMeIntensity[i] * baseVal);
+                        relationships[row].itToMeIntensity.valueInt = Mathf.RoundToInt(DataManager.configged[index].relationshipItToMeIntensity[i] * baseVal);
 
-                        num2++;
+                        row++;
                         break;
                     }
                 }
