@@ -69,10 +69,10 @@ namespace LizardCustomizer
         /// </summary>
         public static CreatureTemplate.Relationship UpdateDynamicRelationshipPatch(orig_UpdateDynamicRelationship orig, LizardAI self, RelationshipTracker.DynamicRelationship dRelation)
         {
-            CreatureTemplate.Relationship NEWrelationship = orig(self, dRelation);
+            CreatureTemplate.Relationship newRelationship = orig(self, dRelation);
             // A player the lizard treats as dangerous to its friend is attacked. Every other case
             // here falls back to the static relationship.
-            if (dRelation.trackerRep.representedCreature.creatureTemplate.type == CreatureTemplate.Type.Slugcat && self.StaticRelationship(dRelation.trackerRep.representedCreature).type != CreatureTemplate.Relationship.Type.SocialDependent && NEWrelationship.type != CreatureTemplate.Relationship.Type.Ignores)
+            if (dRelation.trackerRep.representedCreature.creatureTemplate.type == CreatureTemplate.Type.Slugcat && self.StaticRelationship(dRelation.trackerRep.representedCreature).type != CreatureTemplate.Relationship.Type.SocialDependent && newRelationship.type != CreatureTemplate.Relationship.Type.Ignores)
             {
                 //detect threatening and bad player
                 if (self.friendTracker.friend != null && self.friendTracker.Urgency > 0.2f && dRelation.trackerRep.representedCreature.creatureTemplate.dangerousToPlayer > 0f && dRelation.trackerRep.representedCreature != self.friendTracker.friend.abstractCreature && dRelation.trackerRep.representedCreature.state.alive)
@@ -83,27 +83,27 @@ namespace LizardCustomizer
                         // of danger. When the friend is a player, danger is scaled by the
                         // creature's aggression toward that player. Example: urgency 0.5 gives
                         // 0.5, danger 0.64 gives 0.8, product 0.4.
-                        float num = Mathf.InverseLerp(0.2f, 0.8f, self.friendTracker.Urgency) * Mathf.Pow(dRelation.trackerRep.representedCreature.creatureTemplate.dangerousToPlayer * ((!(self.friendTracker.friend is Player)) ? 1f : dRelation.trackerRep.representedCreature.abstractAI.RealAI.CurrentPlayerAggression(self.friendTracker.friend.abstractCreature)), 0.5f);
+                        float strength = Mathf.InverseLerp(0.2f, 0.8f, self.friendTracker.Urgency) * Mathf.Pow(dRelation.trackerRep.representedCreature.creatureTemplate.dangerousToPlayer * ((!(self.friendTracker.friend is Player)) ? 1f : dRelation.trackerRep.representedCreature.abstractAI.RealAI.CurrentPlayerAggression(self.friendTracker.friend.abstractCreature)), 0.5f);
                         // Fades from full at 7 tiles from the friend to zero at 30 tiles.
-                        num *= Mathf.InverseLerp(30f, 7f, Custom.WorldCoordFloatDist(self.friendTracker.friend.abstractCreature.pos, dRelation.trackerRep.BestGuessForPosition()));
+                        strength *= Mathf.InverseLerp(30f, 7f, Custom.WorldCoordFloatDist(self.friendTracker.friend.abstractCreature.pos, dRelation.trackerRep.BestGuessForPosition()));
                         // The strength is halved when the threat is farther from the friend than
                         // the lizard itself is.
                         if (!Custom.DistLess(self.friendTracker.friend.abstractCreature.pos, dRelation.trackerRep.BestGuessForPosition(), Custom.WorldCoordFloatDist(self.creature.pos, self.friendTracker.friend.abstractCreature.pos)))
                         {
-                            num *= 0.5f;
+                            strength *= 0.5f;
                         }
                         // Attack only if that beats an existing Eats relationship's intensity, so
                         // prey is not downgraded to a weaker attack.
-                        if (num > 0f && (self.StaticRelationship(dRelation.trackerRep.representedCreature).type != CreatureTemplate.Relationship.Type.Eats || self.StaticRelationship(dRelation.trackerRep.representedCreature).intensity < num))
+                        if (strength > 0f && (self.StaticRelationship(dRelation.trackerRep.representedCreature).type != CreatureTemplate.Relationship.Type.Eats || self.StaticRelationship(dRelation.trackerRep.representedCreature).intensity < strength))
                         {
-                            return new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Attacks, num);
+                            return new CreatureTemplate.Relationship(CreatureTemplate.Relationship.Type.Attacks, strength);
                         }
                     }
                 }
                 // A copy is returned so callers cannot change the shared static relationship.
                 return self.StaticRelationship(dRelation.trackerRep.representedCreature).Duplicate();
             }
-            return NEWrelationship;
+            return newRelationship;
         }
 
 
@@ -115,7 +115,7 @@ namespace LizardCustomizer
             // The global Unity RNG is reseeded from the creature ID, so a given lizard always gets
             // the same colour. The previous seed is saved and put back so other random draws are
             // not disturbed.
-            int num = Random.seed;
+            int oldSeed = Random.seed;
             Random.seed = abstractCreature.ID.RandomSeed;
             // Start from the species' standard colour. This is the colour used whenever variation
             // is off.
@@ -129,7 +129,7 @@ namespace LizardCustomizer
             }
             // Restore the seed. Without this, everything drawn after a lizard spawns would follow
             // that lizard's fixed sequence.
-            Random.seed = num;
+            Random.seed = oldSeed;
 
             self.waterFriction = DataManager.configged[index].waterFriction;
             // Buoyancy below 1 lets swimmers settle under the surface. Non-swimmers get 1.06 and
@@ -286,9 +286,9 @@ namespace LizardCustomizer
         }
 
 
-        public static void LizardLimb_ctor(On.LizardLimb.orig_ctor orig, LizardLimb self, GraphicsModule owner, BodyChunk connectionChunk, int num, float rad, float sfFric, float aFric, float huntSpeed, float quickness, LizardLimb otherLimbInPair)
+        public static void LizardLimb_ctor(On.LizardLimb.orig_ctor orig, LizardLimb self, GraphicsModule owner, BodyChunk connectionChunk, int limbNumber, float rad, float sfFric, float aFric, float huntSpeed, float quickness, LizardLimb otherLimbInPair)
         {
-            orig(self, owner, connectionChunk, num, rad, sfFric, aFric, huntSpeed, quickness, otherLimbInPair);
+            orig(self, owner, connectionChunk, limbNumber, rad, sfFric, aFric, huntSpeed, quickness, otherLimbInPair);
 
             LizardGraphics lGraph = owner as LizardGraphics;
             int index = DataManager.IndexOfType(lGraph.lizard.Template.type);
@@ -360,7 +360,7 @@ namespace LizardCustomizer
                 dirVec = dirVec.normalized;
                 // Signed distance of the foot from the line through the shoulder perpendicular to
                 // travel. Negative means ahead of the shoulder.
-                float num = Custom.DistanceToLine(self.pos, self.connection.pos, self.connection.pos + Custom.PerpendicularVector(dirVec));
+                float signedDistance = Custom.DistanceToLine(self.pos, self.connection.pos, self.connection.pos + Custom.PerpendicularVector(dirVec));
 
                 if (!self.reachingForTerrain)
                 {
@@ -383,7 +383,7 @@ namespace LizardCustomizer
                         }
                     }
                     // the limb has swung past its step length ahead of its parent
-                    if (!self.extraLongStep && num < self.jointDist * -self.StepLength)
+                    if (!self.extraLongStep && signedDistance < self.jointDist * -self.StepLength)
                     {
                         self.reachingForTerrain = true;
                     }
@@ -411,7 +411,7 @@ namespace LizardCustomizer
                         // The foot is released once it is no longer far ahead, is not tucked
                         // within a joint length of the shoulder, and its target is farther than a
                         // joint length.
-                        if (num > self.jointDist * -0.5f * ((self.owner as LizardGraphics).lizard.lizardParams.stepLength + 0.1f) && !Custom.DistLess(self.pos, self.connection.pos, self.jointDist - 1f) && !Custom.DistLess(self.absoluteHuntPos, self.connection.pos, self.jointDist))
+                        if (signedDistance > self.jointDist * -0.5f * ((self.owner as LizardGraphics).lizard.lizardParams.stepLength + 0.1f) && !Custom.DistLess(self.pos, self.connection.pos, self.jointDist - 1f) && !Custom.DistLess(self.absoluteHuntPos, self.connection.pos, self.jointDist))
                         {
                             // we gripped mostly backward, so stop walking
                             self.extraLongStep = (self.otherLimbInPair != null && (self.owner as LizardGraphics).lizard.lizardParams.smoothenLegMovement && self.otherLimbInPair.gripCounter < 1);
@@ -745,8 +745,8 @@ namespace LizardCustomizer
             {
                 case LizardAI.Behavior.Idle:
                     {
-                        bool flag = true;
-                        int num2 = self.idleCounter;
+                        bool moving = true;
+                        int lastIdleCounter = self.idleCounter;
                         self.idleCounter--;
                         if (self.creature.pos.room == self.pathFinder.GetDestination.room)
                         {
@@ -763,11 +763,11 @@ namespace LizardCustomizer
                                 // Leave the idle spot when the counter runs out or restlessness is
                                 // positive. An uncomfortable spot forces movement and counts
                                 // toward giving up.
-                                flag = (self.idleCounter < 1 || self.idleRestlessness > 0);
-                                if (!flag && !self.ComfortableIdlePosition())
+                                moving = (self.idleCounter < 1 || self.idleRestlessness > 0);
+                                if (!moving && !self.ComfortableIdlePosition())
                                 {
                                     self.unableToFindComfortablePosition++;
-                                    flag = true;
+                                    moving = true;
                                 }
                                 else if (self.lizard.swim < 0.5f && (self.lizard.bodyChunks[0].vel.magnitude > 2f || self.lizard.bodyChunks[1].vel.magnitude > 2f || self.lizard.bodyChunks[2].vel.magnitude > 2f))
                                 {
@@ -785,9 +785,9 @@ namespace LizardCustomizer
                                 }
                                 else if (self.lizard.IsTileSolid(0, 0, -1) && self.lizard.IsTileSolid(1, 0, -1) && self.lizard.IsTileSolid(2, 0, -1))
                                 {
-                                    for (int la = 0; la < 3; la ++)
+                                    for (int chunk = 0; chunk < 3; chunk ++)
                                     {
-                                        self.lizard.bodyChunks[la].vel.y -= 0.1f;
+                                        self.lizard.bodyChunks[chunk].vel.y -= 0.1f;
                                     }
                                 }
                                 if (self.idleRestlessness < 40 && Random.value < 1f / 600f)
@@ -806,7 +806,7 @@ namespace LizardCustomizer
                         {
                             // The spot just left is marked forbidden so the next random pick
                             // cannot choose it again.
-                            if (num2 > 0)
+                            if (lastIdleCounter > 0)
                             {
                                 self.forbiddenIdleSpot = self.pathFinder.GetDestination;
                             }
@@ -830,7 +830,7 @@ namespace LizardCustomizer
                                 }
                             }
                         }
-                        if (flag)
+                        if (moving)
                         {
                             if (!self.forbiddenIdleSpot.CompareDisregardingNode(self.creature.abstractAI.destination))
                             {
@@ -965,10 +965,10 @@ namespace LizardCustomizer
                         self.runSpeed = Mathf.Lerp(self.runSpeed, 1f, 0.5f);
                         if (Random.value < 0.1f || (Custom.ManhattanDistance(self.creature.pos.Tile, self.creature.abstractAI.destination.Tile) < 10 && self.creature.pos.room == self.creature.abstractAI.destination.room))
                         {
-                            WorldCoordinate worldCoordinate2 = new WorldCoordinate(self.creature.Room.index, Random.Range(0, self.lizard.room.TileWidth), Random.Range(0, self.lizard.room.TileHeight), -1);
-                            if (self.pathFinder.CoordinateReachable(worldCoordinate2) && self.pathFinder.CoordinatePossibleToGetBackFrom(worldCoordinate2))
+                            WorldCoordinate randomCoord = new WorldCoordinate(self.creature.Room.index, Random.Range(0, self.lizard.room.TileWidth), Random.Range(0, self.lizard.room.TileHeight), -1);
+                            if (self.pathFinder.CoordinateReachable(randomCoord) && self.pathFinder.CoordinatePossibleToGetBackFrom(randomCoord))
                             {
-                                self.creature.abstractAI.SetDestination(worldCoordinate2);
+                                self.creature.abstractAI.SetDestination(randomCoord);
                                 self.idleRestlessness = Random.Range(30, 100);
                             }
                         }
@@ -1170,74 +1170,74 @@ namespace LizardCustomizer
             {
                 return float.MaxValue;
             }
-            float num = 10f;
+            float score = 10f;
             // The divisor is about 1 plus 0.0005 × visibility, so exposed tiles score slightly
             // better. Visibility 1000 turns 10 into about 6.7.
-            num /= Mathf.Lerp((float)self.lizard.room.aimap.getAItile(coord.Tile).visibility, 1f, 0.9995f);
+            score /= Mathf.Lerp(self.lizard.room.aimap.getAItile(coord.Tile).visibility, 1f, 0.9995f);
             if (self.lizard.room.aimap.getAItile(coord).narrowSpace)
             {
-                num += 10f;
+                score += 10f;
             }
             if (self.lizard.room.GetTile(coord).AnyWater && !DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].swim)
             {
                 // Water costs 100 for everyone but swimmers, whose own water rules are in the
                 // swim branch below.
-                num += 100f;
+                score += 100f;
             }
             if (self.creature.creatureTemplate.type == CreatureTemplate.Type.PinkLizard)
             {
-                num += (float)self.lizard.room.aimap.getAItile(coord).floorAltitude * 2f;
+                score += self.lizard.room.aimap.getAItile(coord).floorAltitude * 2f;
                 if (self.lizard.room.aimap.getAItile(coord).narrowSpace)
                 {
-                    num -= 15f;
+                    score -= 15f;
                 }
             }
             if (self.creature.creatureTemplate.type == CreatureTemplate.Type.GreenLizard)
             {
                 if (self.lizard.room.aimap.getAItile(coord).acc == AItile.Accessibility.Floor)
                 {
-                    num *= 0.5f;
+                    score *= 0.5f;
                 }
                 if (self.lizard.room.aimap.getAItile(coord).narrowSpace)
                 {
-                    num += 20f;
+                    score += 20f;
                 }
             }
             if (self.creature.creatureTemplate.type == CreatureTemplate.Type.BlueLizard)
             {
-                num += Mathf.Clamp((10f - (float)self.lizard.room.aimap.getAItile(coord).floorAltitude), 0f, 10f);
-                num += Mathf.Clamp(3f - self.lizard.room.aimap.getAItile(coord).terrainProximity, 0f, 3f);
+                score += Mathf.Clamp(10f - self.lizard.room.aimap.getAItile(coord).floorAltitude, 0f, 10f);
+                score += Mathf.Clamp(3f - self.lizard.room.aimap.getAItile(coord).terrainProximity, 0f, 3f);
                 if (self.lizard.room.aimap.getAItile(coord).acc == AItile.Accessibility.Climb || self.lizard.room.aimap.getAItile(coord).acc == AItile.Accessibility.Wall)
                 {
-                    num *= 0.5f;
+                    score *= 0.5f;
                 }
             }
             if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].hearing)
             {
                 if (self.lizard.room.aimap.getAItile(coord).narrowSpace)
                 {
-                    num -= 20f;
+                    score -= 20f;
                 }
-                num += (float)self.lizard.room.aimap.getAItile(coord.Tile).visibility * 0.1f;
+                score += self.lizard.room.aimap.getAItile(coord.Tile).visibility * 0.1f;
             }
             if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].swim)
             {
                 if (!self.lizard.room.GetTile(coord).AnyWater)
                 {
-                    num += 20;
+                    score += 20;
                 }
                 // Swimmers prefer spots within 30 tiles, paying 1.5 per tile beyond that. They
                 // also pay 10 per tile away from the default water level and 10 per unit of
                 // terrain proximity.
-                num += Mathf.Max(0f, (float)coord.Tile.FloatDist(self.creature.pos.Tile) - 30f) * 1.5f;
-                num += Mathf.Abs((float)coord.y - self.lizard.room.defaultWaterLevel) * 10f;
-                num += self.lizard.room.aimap.getAItile(coord).terrainProximity * 10;
+                score += Mathf.Max(0f, coord.Tile.FloatDist(self.creature.pos.Tile) - 30f) * 1.5f;
+                score += Mathf.Abs((float)coord.y - self.lizard.room.defaultWaterLevel) * 10f;
+                score += self.lizard.room.aimap.getAItile(coord).terrainProximity * 10;
             }
             if (self.threatTracker != null && self.threatTracker.Utility() > 0f)
             {
-                num += Mathf.Clamp(self.threatTracker.ThreatOfArea(coord, true), 0f, 100f);
+                score += Mathf.Clamp(self.threatTracker.ThreatOfArea(coord, true), 0f, 100f);
             }
-            return num;
+            return score;
         }
 
 
@@ -1272,11 +1272,11 @@ namespace LizardCustomizer
             {
                 return -100000f;
             }
-            float num = 0f;
+            float score = 0f;
             if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].camo)
             {
                 // Camo lizards prefer spots a little above the floor and close to walls.
-                num = Mathf.Clamp((float)self.lizard.room.aimap.getAItile(testLurkPos).floorAltitude, 1f, 5f) / self.lizard.room.aimap.getAItile(testLurkPos).terrainProximity;
+                score = Mathf.Clamp(self.lizard.room.aimap.getAItile(testLurkPos).floorAltitude, 1f, 5f) / self.lizard.room.aimap.getAItile(testLurkPos).terrainProximity;
             }
             else if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].swim)
             {
@@ -1290,42 +1290,42 @@ namespace LizardCustomizer
                 }
 
                 // prefer to be near the surface
-                num = 40f / Mathf.Max(1f, (float)(Mathf.Abs(self.lizard.room.defaultWaterLevel - testLurkPos.y) - 5));
+                score = 40f / Mathf.Max(1f, Mathf.Abs(self.lizard.room.defaultWaterLevel - testLurkPos.y) - 5);
                 if (testLurkPos.y < self.lizard.room.defaultWaterLevel)
                 {
-                    num *= 5;
+                    score *= 5;
                 }
                 else
                 {
-                    num /= 5;
+                    score /= 5;
                 }
 
                 if(testLurkPos.y < self.lizard.room.defaultWaterLevel - 10)
                 {
                     // More than 10 tiles below the surface, up to 100 is subtracted, reaching the
                     // full penalty at 40 tiles deep.
-                    num -= Custom.LerpMap(testLurkPos.y, self.lizard.room.defaultWaterLevel - 10, self.lizard.room.defaultWaterLevel - 40, 0f, 100f);
+                    score -= Custom.LerpMap(testLurkPos.y, self.lizard.room.defaultWaterLevel - 10, self.lizard.room.defaultWaterLevel - 40, 0f, 100f);
                 }
 
                 if (self.lizard.room.aimap.getAItile(testLurkPos).acc == AItile.Accessibility.Floor)
                 {
-                    num += 20;
+                    score += 20;
                 }
             }
-            int a = self.lizard.room.aimap.getAItile(testLurkPos).visibility;
+            int visibility = self.lizard.room.aimap.getAItile(testLurkPos).visibility;
             // Tiles that are seen from more places score slightly worse, while good sight lines
             // outward in eight directions score slightly better.
-            num -= (float)a / 1000f;
+            score -= visibility / 1000f;
             for (int i = 0; i < 8; i++)
             {
                 if (self.lizard.room.VisualContact(testLurkPos.Tile, testLurkPos.Tile + Custom.eightDirections[i] * 10))
                 {
-                    num += (float)self.lizard.room.aimap.getAItile(testLurkPos.Tile + Custom.eightDirections[i] * 10).visibility / 8000f;
+                    score += self.lizard.room.aimap.getAItile(testLurkPos.Tile + Custom.eightDirections[i] * 10).visibility / 8000f;
                 }
             }
             if (self.lizard.room.aimap.getAItile(testLurkPos).narrowSpace)
             {
-                num -= 10000f;
+                score -= 10000f;
             }
             for (int i = 0; i < self.AI.tracker.CreaturesCount; i++)
             {
@@ -1333,10 +1333,10 @@ namespace LizardCustomizer
                 // to 20 tiles.
                 if (self.AI.tracker.GetRep(i).BestGuessForPosition().room == testLurkPos.room && !self.AI.tracker.GetRep(i).representedCreature.creatureTemplate.smallCreature && self.AI.tracker.GetRep(i).dynamicRelationship.currentRelationship.type != CreatureTemplate.Relationship.Type.Eats && self.AI.tracker.GetRep(i).BestGuessForPosition().Tile.FloatDist(testLurkPos.Tile) < 20f && self.AI.tracker.GetRep(i).representedCreature.creatureTemplate.bodySize >= self.lizard.Template.bodySize * 0.8f)
                 {
-                    num += self.AI.tracker.GetRep(i).BestGuessForPosition().Tile.FloatDist(testLurkPos.Tile) / 10f;
+                    score += self.AI.tracker.GetRep(i).BestGuessForPosition().Tile.FloatDist(testLurkPos.Tile) / 10f;
                 }
             }
-            return num;
+            return score;
         }
 
 
@@ -1372,14 +1372,14 @@ namespace LizardCustomizer
             }
             // Communication flicker fades in 14 ticks. It rises at 0.25 per tick and falls at
             // 0.025.
-            float num = Mathf.InverseLerp(0f, 14f, (float)self.communicating);
-            if (self.commFlicker < num)
+            float targetFlicker = Mathf.InverseLerp(0f, 14f, self.communicating);
+            if (self.commFlicker < targetFlicker)
             {
-                self.commFlicker = Mathf.Min(num, self.commFlicker + 0.25f);
+                self.commFlicker = Mathf.Min(targetFlicker, self.commFlicker + 0.25f);
             }
             else
             {
-                self.commFlicker = Mathf.Max(num, self.commFlicker - 0.025f);
+                self.commFlicker = Mathf.Max(targetFlicker, self.commFlicker - 0.025f);
             }
             for (int l = 0; l < self.lizard.room.abstractRoom.creatures.Count; l++)
             {
@@ -1430,21 +1430,21 @@ namespace LizardCustomizer
 
             // Seeded from the creature ID so the cosmetic rolls are the same every time this
             // lizard's graphics are built. Restored at the end of the constructor.
-            int num = Random.seed;
+            int oldSeed = Random.seed;
             Random.seed = self.lizard.abstractCreature.ID.RandomSeed;
 
             for (int x = 0; x < self.lizard.lizardParams.tailSegments; x++)
             {
                 // Tail segment radius tapers linearly from the base to the tip. Segment length is
                 // half of (16 base or 8) plus radius, scaled by tail length.
-                float num2 = 8f * self.lizard.lizardParams.bodySizeFac;
-                num2 *= (float)(self.lizard.lizardParams.tailSegments - x) / (float)self.lizard.lizardParams.tailSegments;
-                float num3 = ((x <= 0) ? 16f : 8f) + num2;
+                float segmentRad = 8f * self.lizard.lizardParams.bodySizeFac;
+                segmentRad *= (float)(self.lizard.lizardParams.tailSegments - x) / self.lizard.lizardParams.tailSegments;
+                float segmentLength = ((x <= 0) ? 16f : 8f) + segmentRad;
 
-                num3 /= 2f;
-                num3 *= self.lizard.lizardParams.tailLengthFactor * self.iVars.tailLength;
+                segmentLength /= 2f;
+                segmentLength *= self.lizard.lizardParams.tailLengthFactor * self.iVars.tailLength;
 
-                self.tail[x] = new TailSegment(self, num2, num3, (x <= 0) ? null : self.tail[x - 1], 0.85f, 1f, 0.4f, false);
+                self.tail[x] = new TailSegment(self, segmentRad, segmentLength, (x <= 0) ? null : self.tail[x - 1], 0.85f, 1f, 0.4f, false);
             }
 
             //geckoscale
@@ -1463,9 +1463,9 @@ namespace LizardCustomizer
             // Tail length is recomputed after the radii changed, because later code divides by
             // BodyAndTailLength.
             self.tailLength = 0f;
-            for (int num4 = 0; num4 < self.tail.Length; num4++)
+            for (int i = 0; i < self.tail.Length; i++)
             {
-                self.tailLength += self.tail[num4].connectionRad;
+                self.tailLength += self.tail[i].connectionRad;
             }
 
             //cosmetics
@@ -1480,7 +1480,7 @@ namespace LizardCustomizer
             }
             // Extra sprites are numbered after the built-in ones. Each AddCosmetic returns the
             // next free index.
-            int num5 = self.startOfExtraSprites + self.extraSprites;
+            int spriteIndex = self.startOfExtraSprites + self.extraSprites;
 
             //wingscales
             for (int i = 0; i < DataManager.configged[index].cosmeticMulti[10]; i++)
@@ -1489,7 +1489,7 @@ namespace LizardCustomizer
                 // 0. Each cosmetic kind rolls cosmeticMulti times.
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[10])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.WingScales(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.WingScales(self, spriteIndex));
                 }
             }
             //axolotlgills
@@ -1497,7 +1497,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[0])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.AxolotlGills(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.AxolotlGills(self, spriteIndex));
                 }
             }
 
@@ -1506,7 +1506,7 @@ namespace LizardCustomizer
             {
                 if(Random.value+0.00001 < DataManager.configged[index].cosmeticChance[1])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.BumpHawk(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.BumpHawk(self, spriteIndex));
                 }
             }
 
@@ -1516,7 +1516,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[2])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.LongHeadScales(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.LongHeadScales(self, spriteIndex));
                 }
             }
 
@@ -1526,7 +1526,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[3])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.LongShoulderScales(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.LongShoulderScales(self, spriteIndex));
                 }
             }
 
@@ -1535,7 +1535,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[4])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.ShortBodyScales(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.ShortBodyScales(self, spriteIndex));
                 }
             }
 
@@ -1544,7 +1544,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[5])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.SpineSpikes(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.SpineSpikes(self, spriteIndex));
                 }
             }
 
@@ -1553,7 +1553,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[6])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.TailFin(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.TailFin(self, spriteIndex));
                 }
             }
 
@@ -1562,7 +1562,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[7])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.TailGeckoScales(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.TailGeckoScales(self, spriteIndex));
                 }
             }
 
@@ -1571,7 +1571,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[8])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.TailTuft(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.TailTuft(self, spriteIndex));
                 }
             }
 
@@ -1580,7 +1580,7 @@ namespace LizardCustomizer
             {
                 if (Random.value + 0.00001 < DataManager.configged[index].cosmeticChance[9])
                 {
-                    num5 = self.AddCosmetic(num5, new LizardCosmetics.Whiskers(self, num5));
+                    spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.Whiskers(self, spriteIndex));
                 }
             }
             // Restored before JumpRings and Antennae are added, so those two are built against the
@@ -1591,16 +1591,16 @@ namespace LizardCustomizer
             //leaping
             if (DataManager.configged[index].leap)
             {
-                num5 = self.AddCosmetic(num5, new LizardCosmetics.JumpRings(self, num5));
+                spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.JumpRings(self, spriteIndex));
             }
 
             //antennae
             if (DataManager.configged[index].antennas)
             {
-                num5 = self.AddCosmetic(num5, new LizardCosmetics.Antennae(self, num5));  
+                spriteIndex = self.AddCosmetic(spriteIndex, new LizardCosmetics.Antennae(self, spriteIndex));  
             }
             // Restore the global seed saved before the cosmetic rolls.
-            Random.seed = num;
+            Random.seed = oldSeed;
         }
 
 
@@ -1636,24 +1636,24 @@ namespace LizardCustomizer
             }
 
             //eye open close
-            float num = 1f - Mathf.Pow(0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBlink, self.blink, timeStacker) * 2f * Mathf.PI), 1.5f + self.lizard.AI.excitement * 1.5f);
+            float effectAmount = 1f - Mathf.Pow(0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBlink, self.blink, timeStacker) * 2f * Mathf.PI), 1.5f + self.lizard.AI.excitement * 1.5f);
 
             //detect head color setter
             if (self.headColorSetter != 0f)
             {
                 // A positive setter pulls the result toward 1, a negative one toward 0, in
                 // proportion to its size.
-                num = Mathf.Lerp(num, (self.headColorSetter <= 0f) ? 0f : 1f, Mathf.Abs(self.headColorSetter));
+                effectAmount = Mathf.Lerp(effectAmount, (self.headColorSetter <= 0f) ? 0f : 1f, Mathf.Abs(self.headColorSetter));
             }
 
             //flick
             if (self.flicker > 10)
             {
-                num = self.flickerColor;
+                effectAmount = self.flickerColor;
             }
 
             //voice visualization
-            num = Mathf.Lerp(num, Mathf.Pow(Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker), 0.75f), Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker));
+            effectAmount = Mathf.Lerp(effectAmount, Mathf.Pow(Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker), 0.75f), Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker));
 
             //special body color
             Color baseColor = self.palette.blackColor;
@@ -1688,7 +1688,7 @@ namespace LizardCustomizer
                 targetColor = self.palette.blackColor;
             }
 
-            return Color.Lerp(baseColor, targetColor, num);
+            return Color.Lerp(baseColor, targetColor, effectAmount);
         }
 
 
@@ -1790,26 +1790,25 @@ namespace LizardCustomizer
                 {
                     // Four triangles per tongue segment plus a closing one, matching the four
                     // vertices per segment that DrawSprites moves.
-                    TriangleMesh.Triangle[] array = new TriangleMesh.Triangle[(self.tongue.Length - 1) * 4 + 1];
+                    TriangleMesh.Triangle[] triangles = new TriangleMesh.Triangle[(self.tongue.Length - 1) * 4 + 1];
                     for (int i = 0; i < self.tongue.Length - 1; i++)
                     {
-                        int num = i * 4;
+                        int firstVertex = i * 4;
                         for (int j = 0; j < 4; j++)
                         {
-                            array[num + j] = new TriangleMesh.Triangle(num + j, num + j + 1, num + j + 2);
+                            triangles[firstVertex + j] = new TriangleMesh.Triangle(firstVertex + j, firstVertex + j + 1, firstVertex + j + 2);
                         }
                     }
-                    array[(self.tongue.Length - 1) * 4] = new TriangleMesh.Triangle((self.tongue.Length - 1) * 4, (self.tongue.Length - 1) * 4 + 1, (self.tongue.Length - 1) * 4 + 2);
+                    triangles[(self.tongue.Length - 1) * 4] = new TriangleMesh.Triangle((self.tongue.Length - 1) * 4, (self.tongue.Length - 1) * 4 + 1, (self.tongue.Length - 1) * 4 + 2);
 
                     
                     // The custom shading flag is on only for blacklight skins.
-                    TriangleMesh stol = new TriangleMesh("Futile_White", array, DataManager.configged[index].skinType == 3, false); //blacklight lighting
-                    sLeaser.sprites[20] = stol;
+                    TriangleMesh tongueMesh = new TriangleMesh("Futile_White", triangles, DataManager.configged[index].skinType == 3, false); //blacklight lighting
+                    sLeaser.sprites[20] = tongueMesh;
                 }
 
 
                 //head sprites
-                int num5 = 0;
                 for (int k = 11; k < 16; k++)
                 {
                     FSprite fsprite = new FSprite("pixel", true);
@@ -1817,7 +1816,6 @@ namespace LizardCustomizer
                     // Head graphics index 3 value 1 uses a lower anchor of 0.55; all others use
                     // 0.7.
                     fsprite.anchorY = ((DataManager.configged[index].headGraphics[3] == 1) ? 0.55f : 0.7f);
-                    num5++;
                 }
                 if (DataManager.configged[index].headGraphics[4] == 3)
                 {
@@ -1843,13 +1841,13 @@ namespace LizardCustomizer
         }
 
         // container addition
-        public static void LizardGraphics_AddToContainer(On.LizardGraphics.orig_AddToContainer orig, LizardGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner)
+        public static void LizardGraphics_AddToContainer(On.LizardGraphics.orig_AddToContainer orig, LizardGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer)
         {
             // While canAddToContainer is false, the call is dropped entirely. The sprites are not
             // moved into any container until a later call with the flag set.
             if (canAddToContainer)
             {
-                orig(self, sLeaser, rCam, newContatiner);
+                orig(self, sLeaser, rCam, newContainer);
             }
         }
 
@@ -1920,26 +1918,26 @@ namespace LizardCustomizer
                 if (DataManager.configged[index].camo)
                 {
                     self.ColorBody(sLeaser, self.DynamicBodyColor(0f));
-                    Color color = rCam.PixelColorAtCoordinate(self.lizard.mainBodyChunk.pos);
-                    Color color2 = rCam.PixelColorAtCoordinate(self.lizard.bodyChunks[1].pos);
-                    Color color3 = rCam.PixelColorAtCoordinate(self.lizard.bodyChunks[2].pos);
+                    Color headPixel = rCam.PixelColorAtCoordinate(self.lizard.mainBodyChunk.pos);
+                    Color middlePixel = rCam.PixelColorAtCoordinate(self.lizard.bodyChunks[1].pos);
+                    Color hindPixel = rCam.PixelColorAtCoordinate(self.lizard.bodyChunks[2].pos);
                     // Camo picks the colour shared by two of the three body points, falling back
                     // to their average, so one odd pixel does not tint the lizard.
-                    if (color == color2)
+                    if (headPixel == middlePixel)
                     {
-                        self.whitePickUpColor = color;
+                        self.whitePickUpColor = headPixel;
                     }
-                    else if (color2 == color3)
+                    else if (middlePixel == hindPixel)
                     {
-                        self.whitePickUpColor = color2;
+                        self.whitePickUpColor = middlePixel;
                     }
-                    else if (color3 == color)
+                    else if (hindPixel == headPixel)
                     {
-                        self.whitePickUpColor = color3;
+                        self.whitePickUpColor = hindPixel;
                     }
                     else
                     {
-                        self.whitePickUpColor = (color + color2 + color3) / 3f;
+                        self.whitePickUpColor = (headPixel + middlePixel + hindPixel) / 3f;
                     }
                     // −1 marks camo not yet initialised. The first sample is adopted at full
                     // strength.
@@ -1949,115 +1947,115 @@ namespace LizardCustomizer
                         self.whiteCamoColorAmount = 1f;
                     }
                 }
-                float num = Mathf.Lerp(self.lastHeadDepthRotation, self.headDepthRotation, timeStacker);
-                float num2 = Mathf.Lerp(self.lizard.lastJawOpen, self.lizard.JawOpen, timeStacker);
+                float headRotation = Mathf.Lerp(self.lastHeadDepthRotation, self.headDepthRotation, timeStacker);
+                float jawOpen = Mathf.Lerp(self.lizard.lastJawOpen, self.lizard.JawOpen, timeStacker);
                 if (self.lizard.JawReadyForBite && self.lizard.Consious)
                 {
-                    num2 += UnityEngine.Random.value * 0.2f;
+                    jawOpen += UnityEngine.Random.value * 0.2f;
                 }
-                num2 = Mathf.Lerp(num2, Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker) + 0.2f, Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker) * 0.8f);
-                num2 = Mathf.Clamp(num2, 0f, 1f);
-                float num3 = 5f;
-                Vector2 vector = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
-                vector = Vector2.Lerp(vector, Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker), 0.2f);
+                jawOpen = Mathf.Lerp(jawOpen, Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker) + 0.2f, Mathf.Lerp(self.lastVoiceVisualizationIntensity, self.voiceVisualizationIntensity, timeStacker) * 0.8f);
+                jawOpen = Mathf.Clamp(jawOpen, 0f, 1f);
+                float prevRad = 5f;
+                Vector2 prevPos = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
+                prevPos = Vector2.Lerp(prevPos, Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker), 0.2f);
                 // Breath swell from 0 to 1, suppressed quadratically as run speed rises.
-                float num4 = (Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * 3.14159274f * 2f) + 1f) * 0.5f * Mathf.Pow(1f - self.lizard.AI.runSpeed, 2f);
-                for (int num5 = 0; num5 < 4; num5++)
+                float breathSwell = (Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * 3.14159274f * 2f) + 1f) * 0.5f * Mathf.Pow(1f - self.lizard.AI.runSpeed, 2f);
+                for (int segment = 0; segment < 4; segment++)
                 {
-                    int num6 = (num5 >= 2) ? 2 : 1;
-                    Vector2 vector2 = self.BodyPosition(num5, timeStacker);
+                    int chunk = (segment >= 2) ? 2 : 1;
+                    Vector2 segmentPos = self.BodyPosition(segment, timeStacker);
                     if (self.lizard.animation == Lizard.Animation.ThreatSpotted || self.lizard.animation == Lizard.Animation.FightingStance)
                     {
-                        vector2 += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * 2f;
+                        segmentPos += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * 2f;
                     }
-                    float num7 = self.lizard.bodyChunks[num6].rad;
-                    if (num5 % 2 == 0)
+                    float segmentRad = self.lizard.bodyChunks[chunk].rad;
+                    if (segment % 2 == 0)
                     {
-                        num7 = (num7 + self.lizard.bodyChunks[num6 - 1].rad) / 2f;
+                        segmentRad = (segmentRad + self.lizard.bodyChunks[chunk - 1].rad) / 2f;
                     }
-                    num7 *= 1f + num4 * (float)(3 - num5) * 0.1f * ((num5 != 0) ? 1f : 0.5f);
-                    num7 *= self.iVars.fatness;
-                    Vector2 vector3 = (vector - vector2).normalized;
-                    Vector2 vector4 = Custom.PerpendicularVector(vector3);
-                    float num8 = Vector2.Distance(vector2, vector);
-                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(num5 * 4, vector2 + vector3 * num8 - vector4 * num3 - camPos);
-                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(num5 * 4 + 1, vector2 + vector3 * num8 + vector4 * num3 - camPos);
-                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(num5 * 4 + 2, vector2 - vector4 * num7 - camPos);
-                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(num5 * 4 + 3, vector2 + vector4 * num7 - camPos);
-                    num3 = num7;
-                    vector = vector2;
-                    sLeaser.sprites[num5].scale = num7 / 10f;
-                    sLeaser.sprites[num5].x = vector2.x - camPos.x;
-                    sLeaser.sprites[num5].y = vector2.y - camPos.y;
+                    segmentRad *= 1f + breathSwell * (3 - segment) * 0.1f * ((segment != 0) ? 1f : 0.5f);
+                    segmentRad *= self.iVars.fatness;
+                    Vector2 dir = (prevPos - segmentPos).normalized;
+                    Vector2 perp = Custom.PerpendicularVector(dir);
+                    float dist = Vector2.Distance(segmentPos, prevPos);
+                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(segment * 4, segmentPos + dir * dist - perp * prevRad - camPos);
+                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(segment * 4 + 1, segmentPos + dir * dist + perp * prevRad - camPos);
+                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(segment * 4 + 2, segmentPos - perp * segmentRad - camPos);
+                    (sLeaser.sprites[5] as TriangleMesh).MoveVertice(segment * 4 + 3, segmentPos + perp * segmentRad - camPos);
+                    prevRad = segmentRad;
+                    prevPos = segmentPos;
+                    sLeaser.sprites[segment].scale = segmentRad / 10f;
+                    sLeaser.sprites[segment].x = segmentPos.x - camPos.x;
+                    sLeaser.sprites[segment].y = segmentPos.y - camPos.y;
                 }
-                for (int num9 = 7; num9 < 11; num9++)
+                for (int limbSprite = 7; limbSprite < 11; limbSprite++)
                 {
-                    Vector2 vector5 = Vector2.Lerp(self.limbs[num9 - 7].lastPos, self.limbs[num9 - 7].pos, timeStacker);
-                    Vector2 vector6 = Vector2.Lerp(self.drawPositions[(num9 >= 9) ? 2 : 0, 1], self.drawPositions[(num9 >= 9) ? 2 : 0, 0], timeStacker);
-                    if (num9 < 9)
+                    Vector2 limbPos = Vector2.Lerp(self.limbs[limbSprite - 7].lastPos, self.limbs[limbSprite - 7].pos, timeStacker);
+                    Vector2 shoulderPos = Vector2.Lerp(self.drawPositions[(limbSprite >= 9) ? 2 : 0, 1], self.drawPositions[(limbSprite >= 9) ? 2 : 0, 0], timeStacker);
+                    if (limbSprite < 9)
                     {
-                        vector6 = Vector2.Lerp(vector6, Vector2.Lerp(self.drawPositions[1, 1], self.drawPositions[1, 0], timeStacker), 0.2f);
+                        shoulderPos = Vector2.Lerp(shoulderPos, Vector2.Lerp(self.drawPositions[1, 1], self.drawPositions[1, 0], timeStacker), 0.2f);
                     }
                     // Arm sprite number: length steps of 4·limbSize clamped to 1–9, plus 9 per
                     // flip band, plus 27 for hind legs. Example: distance 20, limbSize 1, flip 0
                     // gives 6 + 18 = 24; a hind leg gives 51.
-                    int num10 = (int)(Vector2.Distance(vector5, vector6) / (4f * self.lizard.lizardParams.limbSize)) + 1;
-                    num10 = Custom.IntClamp(num10, 1, 9);
-                    num10 = num10 + 9 * (2 - (int)Mathf.Clamp(Mathf.Abs(self.limbs[num9 - 7].flip) * 3f, 0f, 2f));
-                    if (num9 > 8)
+                    int armFrame = (int)(Vector2.Distance(limbPos, shoulderPos) / (4f * self.lizard.lizardParams.limbSize)) + 1;
+                    armFrame = Custom.IntClamp(armFrame, 1, 9);
+                    armFrame = armFrame + 9 * (2 - (int)Mathf.Clamp(Mathf.Abs(self.limbs[limbSprite - 7].flip) * 3f, 0f, 2f));
+                    if (limbSprite > 8)
                     {
-                        num10 += 27;
+                        armFrame += 27;
                     }
-                    sLeaser.sprites[num9].x = vector5.x - camPos.x;
-                    sLeaser.sprites[num9].y = vector5.y - camPos.y;
-                    sLeaser.sprites[num9].rotation = Custom.AimFromOneVectorToAnother(vector6, vector5) - 90f;
-                    sLeaser.sprites[num9].scaleY = Mathf.Sign(self.limbs[num9 - 7].flip);
+                    sLeaser.sprites[limbSprite].x = limbPos.x - camPos.x;
+                    sLeaser.sprites[limbSprite].y = limbPos.y - camPos.y;
+                    sLeaser.sprites[limbSprite].rotation = Custom.AimFromOneVectorToAnother(shoulderPos, limbPos) - 90f;
+                    sLeaser.sprites[limbSprite].scaleY = Mathf.Sign(self.limbs[limbSprite - 7].flip);
                     // Numbers below 10 are zero-padded to match the element names.
-                    if (num10 < 10)
+                    if (armFrame < 10)
                     {
-                        (sLeaser.sprites[num9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArm_0" + num10);
+                        (sLeaser.sprites[limbSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArm_0" + armFrame);
                     }
                     else
                     {
-                        (sLeaser.sprites[num9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArm_" + num10);
+                        (sLeaser.sprites[limbSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArm_" + armFrame);
                     }
-                    sLeaser.sprites[num9 + 9].x = vector5.x - camPos.x;
-                    sLeaser.sprites[num9 + 9].y = vector5.y - camPos.y;
-                    sLeaser.sprites[num9 + 9].rotation = Custom.AimFromOneVectorToAnother(vector6, vector5) - 90f;
-                    sLeaser.sprites[num9 + 9].scaleY = Mathf.Sign(self.limbs[num9 - 7].flip);
-                    if (num10 < 10)
+                    sLeaser.sprites[limbSprite + 9].x = limbPos.x - camPos.x;
+                    sLeaser.sprites[limbSprite + 9].y = limbPos.y - camPos.y;
+                    sLeaser.sprites[limbSprite + 9].rotation = Custom.AimFromOneVectorToAnother(shoulderPos, limbPos) - 90f;
+                    sLeaser.sprites[limbSprite + 9].scaleY = Mathf.Sign(self.limbs[limbSprite - 7].flip);
+                    if (armFrame < 10)
                     {
-                        (sLeaser.sprites[num9 + 9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArmColor_0" + num10);
+                        (sLeaser.sprites[limbSprite + 9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArmColor_0" + armFrame);
                     }
                     else
                     {
-                        (sLeaser.sprites[num9 + 9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArmColor_" + num10);
+                        (sLeaser.sprites[limbSprite + 9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardArmColor_" + armFrame);
                     }
                 }
                 //limb colorings
                 if (DataManager.configged[index].camo || DataManager.configged[index].skinType == 4 || DataManager.configged[index].skinType == 3) // chameleon, whitelight, or blacklight
                 {
-                    for (int num11 = 7; num11 < 11; num11++)
+                    for (int limbSprite = 7; limbSprite < 11; limbSprite++)
                     {
                         // Colour overlays on the limbs peak at 0.3 alpha at half camo and vanish
                         // at none and at full.
-                        sLeaser.sprites[num11 + 9].alpha = Mathf.Sin(self.whiteCamoColorAmount * Mathf.PI) * 0.3f;
-                        sLeaser.sprites[num11 + 9].color = self.palette.blackColor;
+                        sLeaser.sprites[limbSprite + 9].alpha = Mathf.Sin(self.whiteCamoColorAmount * Mathf.PI) * 0.3f;
+                        sLeaser.sprites[limbSprite + 9].color = self.palette.blackColor;
                     }
                 }
                 else if (DataManager.configged[index].skinType == 2) //salamander
                 {
-                    for (int num11 = 7; num11 < 11; num11++)
+                    for (int limbSprite = 7; limbSprite < 11; limbSprite++)
                     {
-                        if (num11 % 2 == 1)
+                        if (limbSprite % 2 == 1)
                         {
-                            sLeaser.sprites[num11 + 9].alpha = Mathf.Lerp(0.3f, 0.1f, Mathf.Abs(Mathf.Lerp(self.lastDepthRotation, self.depthRotation, timeStacker)));
+                            sLeaser.sprites[limbSprite + 9].alpha = Mathf.Lerp(0.3f, 0.1f, Mathf.Abs(Mathf.Lerp(self.lastDepthRotation, self.depthRotation, timeStacker)));
                         }
                         else
                         {
-                            sLeaser.sprites[num11 + 9].alpha = 0.3f;
+                            sLeaser.sprites[limbSprite + 9].alpha = 0.3f;
                         }
-                        sLeaser.sprites[num11 + 9].color = (self.blackSalamander ? self.effectColor : self.palette.blackColor);
+                        sLeaser.sprites[limbSprite + 9].color = (self.blackSalamander ? self.effectColor : self.palette.blackColor);
                     }
                 }
                 else
@@ -2067,112 +2065,112 @@ namespace LizardCustomizer
                 }
 
                 // tail
-                vector = Vector2.Lerp(self.drawPositions[2, 1], self.drawPositions[2, 0], timeStacker);
-                num3 = self.lizard.bodyChunks[2].rad * self.iVars.fatness;
-                for (int num12 = 0; num12 < self.tail.Length; num12++)
+                prevPos = Vector2.Lerp(self.drawPositions[2, 1], self.drawPositions[2, 0], timeStacker);
+                prevRad = self.lizard.bodyChunks[2].rad * self.iVars.fatness;
+                for (int segment = 0; segment < self.tail.Length; segment++)
                 {
-                    Vector2 vector7 = Vector2.Lerp(self.tail[num12].lastPos, self.tail[num12].pos, timeStacker);
-                    Vector2 vector8 = (vector7 - vector).normalized;
-                    Vector2 vector9 = Custom.PerpendicularVector(vector8);
-                    float num13 = Vector2.Distance(vector7, vector) / 5f;
-                    (sLeaser.sprites[6] as TriangleMesh).MoveVertice(num12 * 4, vector - vector9 * (num3 + self.tail[num12].StretchedRad) * 0.5f * self.iVars.fatness * self.iVars.tailFatness + vector8 * num13 - camPos);
-                    (sLeaser.sprites[6] as TriangleMesh).MoveVertice(num12 * 4 + 1, vector + vector9 * (num3 + self.tail[num12].StretchedRad) * 0.5f * self.iVars.fatness * self.iVars.tailFatness + vector8 * num13 - camPos);
-                    if (num12 < self.tail.Length - 1)
+                    Vector2 segmentPos = Vector2.Lerp(self.tail[segment].lastPos, self.tail[segment].pos, timeStacker);
+                    Vector2 dir = (segmentPos - prevPos).normalized;
+                    Vector2 perp = Custom.PerpendicularVector(dir);
+                    float overlap = Vector2.Distance(segmentPos, prevPos) / 5f;
+                    (sLeaser.sprites[6] as TriangleMesh).MoveVertice(segment * 4, prevPos - perp * (prevRad + self.tail[segment].StretchedRad) * 0.5f * self.iVars.fatness * self.iVars.tailFatness + dir * overlap - camPos);
+                    (sLeaser.sprites[6] as TriangleMesh).MoveVertice(segment * 4 + 1, prevPos + perp * (prevRad + self.tail[segment].StretchedRad) * 0.5f * self.iVars.fatness * self.iVars.tailFatness + dir * overlap - camPos);
+                    if (segment < self.tail.Length - 1)
                     {
-                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(num12 * 4 + 2, vector7 - vector9 * self.tail[num12].StretchedRad * self.iVars.fatness * self.iVars.tailFatness - vector8 * num13 - camPos);
-                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(num12 * 4 + 3, vector7 + vector9 * self.tail[num12].StretchedRad * self.iVars.fatness * self.iVars.tailFatness - vector8 * num13 - camPos);
+                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(segment * 4 + 2, segmentPos - perp * self.tail[segment].StretchedRad * self.iVars.fatness * self.iVars.tailFatness - dir * overlap - camPos);
+                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(segment * 4 + 3, segmentPos + perp * self.tail[segment].StretchedRad * self.iVars.fatness * self.iVars.tailFatness - dir * overlap - camPos);
                     }
                     else
                     {
-                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(num12 * 4 + 2, vector7 - camPos);
+                        (sLeaser.sprites[6] as TriangleMesh).MoveVertice(segment * 4 + 2, segmentPos - camPos);
                     }
-                    num3 = self.tail[num12].StretchedRad * self.iVars.fatness * self.iVars.tailFatness;
-                    vector = vector7;
+                    prevRad = self.tail[segment].StretchedRad * self.iVars.fatness * self.iVars.tailFatness;
+                    prevPos = segmentPos;
                 }
 
                 // head
-                Vector2 vector10 = Vector2.Lerp(Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker), Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker), 0.2f);
+                Vector2 headPos = Vector2.Lerp(Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker), Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker), 0.2f);
                 if (self.lizard.Consious)
                 {
                     if (self.lizard.bubble > 0)
                     {
-                        vector10 += Custom.DegToVec(UnityEngine.Random.value * 360f) * 2f * self.BubbleIntensity;
+                        headPos += Custom.DegToVec(UnityEngine.Random.value * 360f) * 2f * self.BubbleIntensity;
                     }
                     if (self.whiteFlicker > 0)
                     {
-                        vector10 += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * 2f;
+                        headPos += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * 2f;
                     }
                     if (self.lizard.animation == Lizard.Animation.PreySpotted || self.lizard.animation == Lizard.Animation.PreyReSpotted || self.lizard.animation == Lizard.Animation.ThreatSpotted || self.lizard.animation == Lizard.Animation.FightingStance)
                     {
-                        vector10 += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * (1f + 2f * Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker));
+                        headPos += Custom.DegToVec(UnityEngine.Random.value * 360f) * UnityEngine.Random.value * (1f + 2f * Mathf.Lerp(self.lastVoiceVisualization, self.voiceVisualization, timeStacker));
                     }
                 }
-                float num14 = Custom.AimFromOneVectorToAnother(Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker), Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker));
-                Vector2 vector11 = Custom.PerpendicularVector(Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker) - Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker)).normalized;
+                float headAngle = Custom.AimFromOneVectorToAnother(Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker), Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker));
+                Vector2 headPerp = Custom.PerpendicularVector(Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker) - Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker)).normalized;
                 // actual drawpos
-                for (int num15 = 11; num15 < 16; num15++)
+                for (int headSprite = 11; headSprite < 16; headSprite++)
                 {
-                    if (num15 > 12)
+                    if (headSprite > 12)
                     {
-                        sLeaser.sprites[num15].x = vector10.x + vector11.x * num2 * num * self.lizard.lizardParams.jawOpenMoveJawsApart * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) - camPos.x;
-                        sLeaser.sprites[num15].y = vector10.y + vector11.y * num2 * num * self.lizard.lizardParams.jawOpenMoveJawsApart * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) - camPos.y;
-                        sLeaser.sprites[num15].rotation = num14 + self.lizard.lizardParams.jawOpenAngle * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) * num2 * num;
+                        sLeaser.sprites[headSprite].x = headPos.x + headPerp.x * jawOpen * headRotation * self.lizard.lizardParams.jawOpenMoveJawsApart * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) - camPos.x;
+                        sLeaser.sprites[headSprite].y = headPos.y + headPerp.y * jawOpen * headRotation * self.lizard.lizardParams.jawOpenMoveJawsApart * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) - camPos.y;
+                        sLeaser.sprites[headSprite].rotation = headAngle + self.lizard.lizardParams.jawOpenAngle * (1f - self.lizard.lizardParams.jawOpenLowerJawFac) * jawOpen * headRotation;
                     }
                     else
                     {
-                        sLeaser.sprites[num15].x = vector10.x - vector11.x * num2 * num * self.lizard.lizardParams.jawOpenMoveJawsApart * self.lizard.lizardParams.jawOpenLowerJawFac - camPos.x;
-                        sLeaser.sprites[num15].y = vector10.y - vector11.y * num2 * num * self.lizard.lizardParams.jawOpenMoveJawsApart * self.lizard.lizardParams.jawOpenLowerJawFac - camPos.y;
-                        sLeaser.sprites[num15].rotation = num14 - self.lizard.lizardParams.jawOpenAngle * self.lizard.lizardParams.jawOpenLowerJawFac * num2 * num;
+                        sLeaser.sprites[headSprite].x = headPos.x - headPerp.x * jawOpen * headRotation * self.lizard.lizardParams.jawOpenMoveJawsApart * self.lizard.lizardParams.jawOpenLowerJawFac - camPos.x;
+                        sLeaser.sprites[headSprite].y = headPos.y - headPerp.y * jawOpen * headRotation * self.lizard.lizardParams.jawOpenMoveJawsApart * self.lizard.lizardParams.jawOpenLowerJawFac - camPos.y;
+                        sLeaser.sprites[headSprite].rotation = headAngle - self.lizard.lizardParams.jawOpenAngle * self.lizard.lizardParams.jawOpenLowerJawFac * jawOpen * headRotation;
                     }
-                    sLeaser.sprites[num15].scaleX = Mathf.Sign(num) * self.lizard.lizardParams.headSize * self.iVars.headSize;
-                    sLeaser.sprites[num15].scaleY = self.lizard.lizardParams.headSize * self.iVars.headSize;
+                    sLeaser.sprites[headSprite].scaleX = Mathf.Sign(headRotation) * self.lizard.lizardParams.headSize * self.iVars.headSize;
+                    sLeaser.sprites[headSprite].scaleY = self.lizard.lizardParams.headSize * self.iVars.headSize;
                 }
 
                 //head graphics
-                int num16 =  3 - (int)(Mathf.Abs(num) * 3.9f);
+                int headFrame =  3 - (int)(Mathf.Abs(headRotation) * 3.9f);
                 if (DataManager.defaultConfig[index].hasAtlas)
                 {
                     //use the custom head element if the atlas has one, else the regular lizard's
-                    string tempString = "LC" + DataManager.defaultConfig[index].templateName + "Jaw" + num16;
+                    string tempString = "LC" + DataManager.defaultConfig[index].templateName + "Jaw" + headFrame;
                     // Custom head elements named after the template are used per part when the
                     // atlas contains them.
                     if (Futile.atlasManager.DoesContainElementWithName(tempString))
                         (sLeaser.sprites[11] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(tempString);
                     else
-                        (sLeaser.sprites[11] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardJaw" + num16 + "." + self.lizard.lizardParams.headGraphics[0]);
+                        (sLeaser.sprites[11] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardJaw" + headFrame + "." + self.lizard.lizardParams.headGraphics[0]);
 
-                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "LowerTeeth" + num16;
+                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "LowerTeeth" + headFrame;
                     if (Futile.atlasManager.DoesContainElementWithName(tempString))
                         (sLeaser.sprites[12] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(tempString);
                     else
-                        (sLeaser.sprites[12] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardLowerTeeth" + num16 + "." + self.lizard.lizardParams.headGraphics[1]);
+                        (sLeaser.sprites[12] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardLowerTeeth" + headFrame + "." + self.lizard.lizardParams.headGraphics[1]);
 
-                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "UpperTeeth" + num16;
+                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "UpperTeeth" + headFrame;
                     if (Futile.atlasManager.DoesContainElementWithName(tempString))
                         (sLeaser.sprites[13] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(tempString);
                     else
-                        (sLeaser.sprites[13] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardUpperTeeth" + num16 + "." + self.lizard.lizardParams.headGraphics[2]);
+                        (sLeaser.sprites[13] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardUpperTeeth" + headFrame + "." + self.lizard.lizardParams.headGraphics[2]);
 
-                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "Head" + num16;
+                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "Head" + headFrame;
                     if (Futile.atlasManager.DoesContainElementWithName(tempString))
                         (sLeaser.sprites[14] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(tempString);
                     else
-                        (sLeaser.sprites[14] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardHead" + num16 + "." + self.lizard.lizardParams.headGraphics[3]);
+                        (sLeaser.sprites[14] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardHead" + headFrame + "." + self.lizard.lizardParams.headGraphics[3]);
 
-                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "Eyes" + num16;
+                    tempString = "LC" + DataManager.defaultConfig[index].templateName + "Eyes" + headFrame;
                     if (Futile.atlasManager.DoesContainElementWithName(tempString))
                         (sLeaser.sprites[15] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(tempString);
                     else
-                        (sLeaser.sprites[15] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardEyes" + num16 + "." + self.lizard.lizardParams.headGraphics[4]);
+                        (sLeaser.sprites[15] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardEyes" + headFrame + "." + self.lizard.lizardParams.headGraphics[4]);
                 }
                 else
                 {
                     //generic overwrite
-                    (sLeaser.sprites[11] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardJaw" + num16 + "." + self.lizard.lizardParams.headGraphics[0]);
-                    (sLeaser.sprites[12] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardLowerTeeth" + num16 + "." + self.lizard.lizardParams.headGraphics[1]);
-                    (sLeaser.sprites[13] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardUpperTeeth" + num16 + "." + self.lizard.lizardParams.headGraphics[2]);
-                    (sLeaser.sprites[14] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardHead" + num16 + "." + self.lizard.lizardParams.headGraphics[3]);
-                    (sLeaser.sprites[15] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardEyes" + num16 + "." + self.lizard.lizardParams.headGraphics[4]);
+                    (sLeaser.sprites[11] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardJaw" + headFrame + "." + self.lizard.lizardParams.headGraphics[0]);
+                    (sLeaser.sprites[12] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardLowerTeeth" + headFrame + "." + self.lizard.lizardParams.headGraphics[1]);
+                    (sLeaser.sprites[13] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardUpperTeeth" + headFrame + "." + self.lizard.lizardParams.headGraphics[2]);
+                    (sLeaser.sprites[14] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardHead" + headFrame + "." + self.lizard.lizardParams.headGraphics[3]);
+                    (sLeaser.sprites[15] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("LizardEyes" + headFrame + "." + self.lizard.lizardParams.headGraphics[4]);
                 }
                 if (DataManager.configged[index].skinType == 3)//blacklight
                 {
@@ -2181,16 +2179,16 @@ namespace LizardCustomizer
                     sLeaser.sprites[13].color = self.HeadColor(timeStacker);
                     if (DataManager.configged[index].camo)
                     {
-                        Color color4 = self.DynamicBodyColor(0f);
-                        sLeaser.sprites[11].color = color4;
-                        sLeaser.sprites[14].color = color4;
+                        Color camoColor = self.DynamicBodyColor(0f);
+                        sLeaser.sprites[11].color = camoColor;
+                        sLeaser.sprites[14].color = camoColor;
                     }
                 }
                 else
                 {
                     if (DataManager.configged[index].skinType == 4)//whitelight
                     {
-                        sLeaser.sprites[13].color = Color.Lerp(self.palette.blackColor, new Color(0.5f, 0.5f, 0.5f), Mathf.Pow(self.blackLizardLightUpHead, 1f - 0.95f * num2));
+                        sLeaser.sprites[13].color = Color.Lerp(self.palette.blackColor, new Color(0.5f, 0.5f, 0.5f), Mathf.Pow(self.blackLizardLightUpHead, 1f - 0.95f * jawOpen));
                     }
                     sLeaser.sprites[11].color = self.HeadColor(timeStacker);
                     sLeaser.sprites[14].color = self.HeadColor(timeStacker);
@@ -2211,45 +2209,45 @@ namespace LizardCustomizer
                     {
                         sLeaser.sprites[21].isVisible = true;
                         sLeaser.sprites[20].isVisible = true;
-                        Vector2 vector12 = Vector2.Lerp(self.lizard.tongue.graphPos[1], self.lizard.tongue.graphPos[0], timeStacker);
-                        Vector2 vector13 = Vector2.Lerp((self.tongue[self.tongue.Length - 2]).lastPos, (self.tongue[self.tongue.Length - 2]).pos, timeStacker);
+                        Vector2 tipPos = Vector2.Lerp(self.lizard.tongue.graphPos[1], self.lizard.tongue.graphPos[0], timeStacker);
+                        Vector2 nextToTipPos = Vector2.Lerp((self.tongue[self.tongue.Length - 2]).lastPos, (self.tongue[self.tongue.Length - 2]).pos, timeStacker);
                         
-                        sLeaser.sprites[21].x = vector12.x - camPos.x;
-                        sLeaser.sprites[21].y = vector12.y - camPos.y;
-                        sLeaser.sprites[21].rotation = Custom.AimFromOneVectorToAnother(vector12, vector13);
+                        sLeaser.sprites[21].x = tipPos.x - camPos.x;
+                        sLeaser.sprites[21].y = tipPos.y - camPos.y;
+                        sLeaser.sprites[21].rotation = Custom.AimFromOneVectorToAnother(tipPos, nextToTipPos);
                         // Tongue type 3 draws the tip 25% wider.
                         sLeaser.sprites[21].scaleX = 0.05f * (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].tongueType == 3 ? 5f : 4f);
-                        sLeaser.sprites[21].scaleY = 0.05f * Vector2.Distance(vector12, vector13);
-                        vector = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
-                        num3 = 8f;
-                        for (int num17 = 0; num17 < self.tongue.Length; num17++)
+                        sLeaser.sprites[21].scaleY = 0.05f * Vector2.Distance(tipPos, nextToTipPos);
+                        prevPos = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
+                        prevRad = 8f;
+                        for (int segment = 0; segment < self.tongue.Length; segment++)
                         {
-                            Vector2 vector14 = Vector2.Lerp(((BodyPart)self.tongue[num17]).lastPos, ((BodyPart)self.tongue[num17]).pos, timeStacker);
-                            Vector2 vector15 = (vector14 - vector).normalized;
-                            Vector2 vector16 = Custom.PerpendicularVector(vector15);
-                            float num18 = Vector2.Distance(vector14, vector) / 5f;
-                            float num19 = ((BodyPart)self.tongue[num17]).rad;
-                            (sLeaser.sprites[20] as TriangleMesh).MoveVertice(num17 * 4, vector - vector16 * (num3 + num19) * 0.5f + vector15 * num18 - camPos);
-                            (sLeaser.sprites[20] as TriangleMesh).MoveVertice(num17 * 4 + 1, vector + vector16 * (num3 + num19) * 0.5f + vector15 * num18 - camPos);
-                            if (num17 < self.tongue.Length - 1)
+                            Vector2 segmentPos = Vector2.Lerp(self.tongue[segment].lastPos, self.tongue[segment].pos, timeStacker);
+                            Vector2 dir = (segmentPos - prevPos).normalized;
+                            Vector2 perp = Custom.PerpendicularVector(dir);
+                            float overlap = Vector2.Distance(segmentPos, prevPos) / 5f;
+                            float segmentRad = self.tongue[segment].rad;
+                            (sLeaser.sprites[20] as TriangleMesh).MoveVertice(segment * 4, prevPos - perp * (prevRad + segmentRad) * 0.5f + dir * overlap - camPos);
+                            (sLeaser.sprites[20] as TriangleMesh).MoveVertice(segment * 4 + 1, prevPos + perp * (prevRad + segmentRad) * 0.5f + dir * overlap - camPos);
+                            if (segment < self.tongue.Length - 1)
                             {
-                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(num17 * 4 + 2, vector14 - vector16 * num19 - vector15 * num18 - camPos);
-                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(num17 * 4 + 3, vector14 + vector16 * num19 - vector15 * num18 - camPos);
+                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(segment * 4 + 2, segmentPos - perp * segmentRad - dir * overlap - camPos);
+                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(segment * 4 + 3, segmentPos + perp * segmentRad - dir * overlap - camPos);
                             }
                             else
                             {
-                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(num17 * 4 + 2, vector14 - camPos);
+                                (sLeaser.sprites[20] as TriangleMesh).MoveVertice(segment * 4 + 2, segmentPos - camPos);
                             }
-                            num3 = num19;
-                            vector = vector14;
+                            prevRad = segmentRad;
+                            prevPos = segmentPos;
                         }
                         if (DataManager.configged[index].skinType == 3) //blacklight
                         {
                             // Blacklight tongues fade from the head colour at the root to black at
                             // the tip.
-                            for (int num20 = 0; num20 < (sLeaser.sprites[20] as TriangleMesh).verticeColors.Length; num20++)
+                            for (int vertex = 0; vertex < (sLeaser.sprites[20] as TriangleMesh).verticeColors.Length; vertex++)
                             {
-                                (sLeaser.sprites[20] as TriangleMesh).verticeColors[num20] = Color.Lerp(self.HeadColor(timeStacker), self.palette.blackColor, Mathf.InverseLerp(0f, (float)((sLeaser.sprites[20] as TriangleMesh).verticeColors.Length - 1), (float)num20));
+                                (sLeaser.sprites[20] as TriangleMesh).verticeColors[vertex] = Color.Lerp(self.HeadColor(timeStacker), self.palette.blackColor, Mathf.InverseLerp(0f, (sLeaser.sprites[20] as TriangleMesh).verticeColors.Length - 1, vertex));
                             }
                         }
                     }
@@ -2265,44 +2263,44 @@ namespace LizardCustomizer
                 {
                     if (self.eyeBeamsActive >= 0.2f)
                     {
-                        for (int num21 = 0; num21 < 2; num21++)
+                        for (int eye = 0; eye < 2; eye++)
                         {
-                            Vector2 pos = vector10 + Custom.DirVec(vector10, Vector2.Lerp(self.eyes[num21, 1], self.eyes[num21, 0], timeStacker)) * 10000f;
-                            Vector2 pos2 = Vector2.Lerp(self.lizard.bodyChunks[0].lastPos, self.lizard.bodyChunks[0].pos, timeStacker);
-                            Vector2 pos3 = Vector2.Lerp(self.lizard.bodyChunks[1].lastPos, self.lizard.bodyChunks[1].pos, timeStacker);
+                            Vector2 beamEnd = headPos + Custom.DirVec(headPos, Vector2.Lerp(self.eyes[eye, 1], self.eyes[eye, 0], timeStacker)) * 10000f;
+                            Vector2 frontPos = Vector2.Lerp(self.lizard.bodyChunks[0].lastPos, self.lizard.bodyChunks[0].pos, timeStacker);
+                            Vector2 middlePos = Vector2.Lerp(self.lizard.bodyChunks[1].lastPos, self.lizard.bodyChunks[1].pos, timeStacker);
                             // Eye beams are clamped to the edge of peripheral vision.
-                            if (Vector2.Dot((pos2 - pos3).normalized, (pos - pos3).normalized) < self.lizard.lizardParams.periferalVisionAngle)
+                            if (Vector2.Dot((frontPos - middlePos).normalized, (beamEnd - middlePos).normalized) < self.lizard.lizardParams.periferalVisionAngle)
                             {
-                                pos = vector10 + Custom.DegToVec(Custom.AimFromOneVectorToAnother(pos3, pos2) + self.lizard.lizardParams.periferalVisionAngle * Mathf.Sign(Custom.DistanceToLine(pos, pos2, pos3))) * 10000f;
+                                beamEnd = headPos + Custom.DegToVec(Custom.AimFromOneVectorToAnother(middlePos, frontPos) + self.lizard.lizardParams.periferalVisionAngle * Mathf.Sign(Custom.DistanceToLine(beamEnd, frontPos, middlePos))) * 10000f;
                             }
-                            float num22 = Vector2.Distance(pos, vector10);
-                            Vector2 normalized2 = (pos - vector10).normalized;
+                            float beamLength = Vector2.Distance(beamEnd, headPos);
+                            Vector2 beamDir = (beamEnd - headPos).normalized;
                             // The beam is cut at the first solid tile, checked every 10 units.
-                            for (float num23 = 0f; num23 < num22; num23 += 10f)
+                            for (float step = 0f; step < beamLength; step += 10f)
                             {
-                                if (self.lizard.room.GetTile(vector10 + normalized2 * num23).Terrain == Room.Tile.TerrainType.Solid)
+                                if (self.lizard.room.GetTile(headPos + beamDir * step).Terrain == Room.Tile.TerrainType.Solid)
                                 {
-                                    pos = vector10 + normalized2 * num23;
+                                    beamEnd = headPos + beamDir * step;
                                     break;
                                 }
                             }
                             if (self.creatureLooker.lookCreature != null && self.creatureLooker.lookCreature.VisualContact && self.creatureLooker.lookCreature.representedCreature.realizedCreature != null)
                             {
-                                for (int num24 = 0; num24 < self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks.Length; num24++)
+                                for (int chunk = 0; chunk < self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks.Length; chunk++)
                                 {
-                                    float num25 = Custom.CirclesCollisionTime(vector10.x, vector10.y, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[num24].pos.x, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[num24].pos.y, pos.x - vector10.x, pos.y - vector10.y, 0f, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[num24].rad);
-                                    if (num25 > 0f && num25 < 1f)
+                                    float hitTime = Custom.CirclesCollisionTime(headPos.x, headPos.y, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[chunk].pos.x, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[chunk].pos.y, beamEnd.x - headPos.x, beamEnd.y - headPos.y, 0f, self.creatureLooker.lookCreature.representedCreature.realizedCreature.bodyChunks[chunk].rad);
+                                    if (hitTime > 0f && hitTime < 1f)
                                     {
-                                        pos = Vector2.Lerp(vector10, pos, num25);
+                                        beamEnd = Vector2.Lerp(headPos, beamEnd, hitTime);
                                     }
                                 }
                             }
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).scaleY = Vector2.Distance(vector10, pos) * 0.06f;
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).isVisible = true;
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).alpha = Mathf.InverseLerp(0.2f, 1f, self.eyeBeamsActive);
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).x = pos.x - camPos.x;
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).y = pos.y - camPos.y;
-                            (sLeaser.sprites[sLeaser.sprites.Length - 1 - num21] as FSprite).rotation = Custom.AimFromOneVectorToAnother(pos, vector10);
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].scaleY = Vector2.Distance(headPos, beamEnd) * 0.06f;
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].isVisible = true;
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].alpha = Mathf.InverseLerp(0.2f, 1f, self.eyeBeamsActive);
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].x = beamEnd.x - camPos.x;
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].y = beamEnd.y - camPos.y;
+                            sLeaser.sprites[sLeaser.sprites.Length - 1 - eye].rotation = Custom.AimFromOneVectorToAnother(beamEnd, headPos);
                         }
                     }
                     else
@@ -2358,37 +2356,37 @@ namespace LizardCustomizer
                 self.soundLoop.sound = SoundID.Lizard_Body_Dragging_Ground_LOOP;
                 self.soundLoop.Pitch = 1f;
                 self.soundLoop.Volume = 1f;
-                float x = 0f;
-                float num = 0f;
-                float num2 = 0f;
-                for (int num3 = 0; num3 < 3; num3++)
+                float contact = 0f;
+                float verticalSlide = 0f;
+                float horizontalSlide = 0f;
+                for (int chunk = 0; chunk < 3; chunk++)
                 {
-                    if (self.lizard.bodyChunks[num3].ContactPoint.x != 0 || self.lizard.room.GetTile(self.lizard.bodyChunks[num3].pos - new Vector2(self.lizard.bodyChunks[num3].rad + 6f, 0f)).Solid || self.lizard.room.GetTile(self.lizard.bodyChunks[num3].pos + new Vector2(self.lizard.bodyChunks[num3].rad + 6f, 0f)).Solid)
+                    if (self.lizard.bodyChunks[chunk].ContactPoint.x != 0 || self.lizard.room.GetTile(self.lizard.bodyChunks[chunk].pos - new Vector2(self.lizard.bodyChunks[chunk].rad + 6f, 0f)).Solid || self.lizard.room.GetTile(self.lizard.bodyChunks[chunk].pos + new Vector2(self.lizard.bodyChunks[chunk].rad + 6f, 0f)).Solid)
                     {
                         // Each chunk touching or near a wall adds 1/3 for real contact or 1/6 for
                         // near contact. Tail contact is only added while the total is at most 1.
-                        x += (float)((self.lizard.bodyChunks[num3].ContactPoint.x == 0) ? 0.5 : 1.0) / 3f;
-                        num += Mathf.Abs(self.lizard.bodyChunks[num3].vel.y) / 3f;
+                        contact += (float)((self.lizard.bodyChunks[chunk].ContactPoint.x == 0) ? 0.5 : 1.0) / 3f;
+                        verticalSlide += Mathf.Abs(self.lizard.bodyChunks[chunk].vel.y) / 3f;
                     }
-                    if (self.lizard.bodyChunks[num3].ContactPoint.y != 0 || self.lizard.room.GetTile(self.lizard.bodyChunks[num3].pos - new Vector2(0f, self.lizard.bodyChunks[num3].rad + 6f)).Solid || self.lizard.room.GetTile(self.lizard.bodyChunks[num3].pos + new Vector2(0f, self.lizard.bodyChunks[num3].rad + 6f)).Solid)
+                    if (self.lizard.bodyChunks[chunk].ContactPoint.y != 0 || self.lizard.room.GetTile(self.lizard.bodyChunks[chunk].pos - new Vector2(0f, self.lizard.bodyChunks[chunk].rad + 6f)).Solid || self.lizard.room.GetTile(self.lizard.bodyChunks[chunk].pos + new Vector2(0f, self.lizard.bodyChunks[chunk].rad + 6f)).Solid)
                     {
-                        x += (float)((self.lizard.bodyChunks[num3].ContactPoint.y == 0) ? 0.5 : 1.0) / 3f;
-                        num2 += Mathf.Abs(self.lizard.bodyChunks[num3].vel.x) / 3f;
+                        contact += (float)((self.lizard.bodyChunks[chunk].ContactPoint.y == 0) ? 0.5 : 1.0) / 3f;
+                        horizontalSlide += Mathf.Abs(self.lizard.bodyChunks[chunk].vel.x) / 3f;
                     }
                 }
-                int num4 = 0;
-                while (num4 < self.tail.Length && x <= 1f)
+                int segment = 0;
+                while (segment < self.tail.Length && contact <= 1f)
                 {
-                    if (self.tail[num4].terrainContact)
+                    if (self.tail[segment].terrainContact)
                     {
-                        x += 0.5f / (float)self.tail.Length;
+                        contact += 0.5f / self.tail.Length;
                     }
-                    num4++;
+                    segment++;
                 }
-                self.bellyDragVolume = Mathf.Lerp(self.bellyDragVolume, Mathf.Clamp(x, 0f, 1f), 0.2f);
+                self.bellyDragVolume = Mathf.Lerp(self.bellyDragVolume, Mathf.Clamp(contact, 0f, 1f), 0.2f);
                 // Pitch runs from 0.3 to 2.2 with slide speed, pulled 30% toward the middle.
-                self.soundLoop.Pitch = Mathf.Lerp(0.3f, 2.2f, Mathf.Lerp(Mathf.InverseLerp(0.2f, 8f, Mathf.Max(num, num2)), 0.5f, 0.3f));
-                self.soundLoop.Volume = self.bellyDragVolume * Mathf.InverseLerp(0.2f, 2f, Mathf.Max(num, num2));
+                self.soundLoop.Pitch = Mathf.Lerp(0.3f, 2.2f, Mathf.Lerp(Mathf.InverseLerp(0.2f, 8f, Mathf.Max(verticalSlide, horizontalSlide)), 0.5f, 0.3f));
+                self.soundLoop.Volume = self.bellyDragVolume * Mathf.InverseLerp(0.2f, 2f, Mathf.Max(verticalSlide, horizontalSlide));
             }
             self.soundLoop.Update();
             #endregion
@@ -2418,7 +2416,7 @@ namespace LizardCustomizer
                     if (self.whiteGlitchFit > 0)
                     {
                         self.whiteGlitchFit--;
-                        float num = 1f - self.lizard.LizardState.health;
+                        float damage = 1f - self.lizard.LizardState.health;
                         if (UnityEngine.Random.value < 0.2f)
                         {
                             self.whiteCamoColorAmountDrag = 1f;
@@ -2429,7 +2427,7 @@ namespace LizardCustomizer
                         }
                         if (UnityEngine.Random.value < 0.5f)
                         {
-                            self.whiteCamoColor = Color.Lerp(self.whiteCamoColor, new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), Mathf.Pow(num, 0.2f) * Mathf.Pow(UnityEngine.Random.value, 0.1f));
+                            self.whiteCamoColor = Color.Lerp(self.whiteCamoColor, new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value), Mathf.Pow(damage, 0.2f) * Mathf.Pow(UnityEngine.Random.value, 0.1f));
                         }
                         if (UnityEngine.Random.value < 0.33333334f)
                         {
@@ -2530,15 +2528,15 @@ namespace LizardCustomizer
 
 
                 //predetermine eyebeams
-                float num = 180f;
+                float wanderRadius = 180f;
                 // Gaze wander radius: 180 with nothing to look at, 100 when the look target is
                 // unseen, 50 when it is seen.
                 if (self.creatureLooker.lookCreature != null && self.lizard.Consious)
                 {
-                    num -= 80f;
+                    wanderRadius -= 80f;
                     if (self.creatureLooker.lookCreature.VisualContact)
                     {
-                        num -= 50f;
+                        wanderRadius -= 50f;
                         // Eye beams turn on at once for prey or intense relationships. Otherwise
                         // they build up over 30 ticks.
                         if (self.lizard.Template.CreatureRelationship(self.creatureLooker.lookCreature.representedCreature.creatureTemplate).type == CreatureTemplate.Relationship.Type.Eats
@@ -2562,18 +2560,18 @@ namespace LizardCustomizer
                 }
                 
                 //eye positions
-                Vector2 vector = self.lizard.bodyChunks[0].pos + Custom.DirVec(self.lizard.bodyChunks[1].pos, self.lizard.bodyChunks[0].pos) * 300f;
+                Vector2 aheadPos = self.lizard.bodyChunks[0].pos + Custom.DirVec(self.lizard.bodyChunks[1].pos, self.lizard.bodyChunks[0].pos) * 300f;
                 for (int m = 0; m < 2; m++)
                 {
                     self.eyes[m, 1] = self.eyes[m, 0];
-                    self.eyes[m, 2] = Vector2.Lerp(self.eyes[m, 2], Vector2.ClampMagnitude(self.eyes[m, 2] + Custom.DegToVec(UnityEngine.Random.value * 360f) * num * 0.5f * UnityEngine.Random.value, num), 0.5f);
+                    self.eyes[m, 2] = Vector2.Lerp(self.eyes[m, 2], Vector2.ClampMagnitude(self.eyes[m, 2] + Custom.DegToVec(UnityEngine.Random.value * 360f) * wanderRadius * 0.5f * UnityEngine.Random.value, wanderRadius), 0.5f);
                     if (m == 0)
                     {
                         self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], self.lookPos + self.eyes[m, 2], 0.6f);
                     }
                     else
                     {
-                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], Vector2.Lerp(self.lookPos, vector, Mathf.InverseLerp(25f, 180f, num)) + self.eyes[m, 2], 0.3f);
+                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], Vector2.Lerp(self.lookPos, aheadPos, Mathf.InverseLerp(25f, 180f, wanderRadius)) + self.eyes[m, 2], 0.3f);
                     }
                     if (self.creatureLooker.lookCreature != null && self.creatureLooker.lookCreature.VisualContact)
                     {
@@ -2581,12 +2579,12 @@ namespace LizardCustomizer
                     }
                     if (Vector2.Dot((self.lizard.bodyChunks[0].pos - self.lizard.bodyChunks[1].pos).normalized, (self.eyes[m, 0] - self.lizard.bodyChunks[1].pos).normalized) < self.lizard.lizardParams.periferalVisionAngle)
                     {
-                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], vector, 0.1f);
+                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], aheadPos, 0.1f);
                         self.eyes[m, 2] *= 0.85f;
                     }
-                    if (!Custom.DistLess(self.eyes[m, 0], vector, 300f))
+                    if (!Custom.DistLess(self.eyes[m, 0], aheadPos, 300f))
                     {
-                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], vector, 0.1f);
+                        self.eyes[m, 0] = Vector2.Lerp(self.eyes[m, 0], aheadPos, 0.1f);
                     }
                     // The eye target is kept at least 100 units from the head.
                     if (Custom.DistLess(self.eyes[m, 0], self.lizard.bodyChunks[0].pos, 100f))
@@ -2682,9 +2680,9 @@ namespace LizardCustomizer
                 }
                 // Bob smoothing: walkBob 1 gives (4 + 7) / 2 = 5.5, a weight of 5.5 on the old
                 // value.
-                float num2 = (4f + 7f / self.lizard.lizardParams.walkBob) / 2f;
-                self.frontBob = (self.frontBob * num2 + (float)(self.frontLegsGrabbing - 1)) / (num2 + 1f);
-                self.hindBob = (self.hindBob * num2 + (float)(self.hindLegsGrabbing - 1)) / (num2 + 1f);
+                float bobWeight = (4f + 7f / self.lizard.lizardParams.walkBob) / 2f;
+                self.frontBob = (self.frontBob * bobWeight + (float)(self.frontLegsGrabbing - 1)) / (bobWeight + 1f);
+                self.hindBob = (self.hindBob * bobWeight + (float)(self.hindLegsGrabbing - 1)) / (bobWeight + 1f);
                 self.drawPositions[0, 0].y += self.frontBob * self.lizard.lizardParams.walkBob;
                 self.drawPositions[1, 0].y += (self.frontBob + self.hindBob) * self.lizard.lizardParams.walkBob * 0.5f;
                 self.drawPositions[2, 0].y += self.hindBob * self.lizard.lizardParams.walkBob;
@@ -2692,9 +2690,9 @@ namespace LizardCustomizer
                 {
                     // While shooting the tongue, the body first compresses and then snaps outward
                     // halfway through the animation.
-                    float num3 = ((self.lizard.timeInAnimation >= self.lizard.timeToRemainInAnimation / 2 - 2) ? -1f : 2f);
-                    self.drawPositions[0, 0] += Custom.DirVec(self.drawPositions[0, 0], self.lizard.bodyChunks[2].pos) * ((float)self.lizard.timeInAnimation / (float)self.lizard.lizardParams.tongueWarmUp) * 10f * num3;
-                    self.drawPositions[2, 0] += Custom.DirVec(self.drawPositions[2, 0], self.lizard.bodyChunks[0].pos) * ((float)self.lizard.timeInAnimation / (float)self.lizard.lizardParams.tongueWarmUp) * 10f * num3;
+                    float tongueSnap = ((self.lizard.timeInAnimation >= self.lizard.timeToRemainInAnimation / 2 - 2) ? -1f : 2f);
+                    self.drawPositions[0, 0] += Custom.DirVec(self.drawPositions[0, 0], self.lizard.bodyChunks[2].pos) * ((float)self.lizard.timeInAnimation / (float)self.lizard.lizardParams.tongueWarmUp) * 10f * tongueSnap;
+                    self.drawPositions[2, 0] += Custom.DirVec(self.drawPositions[2, 0], self.lizard.bodyChunks[0].pos) * ((float)self.lizard.timeInAnimation / (float)self.lizard.lizardParams.tongueWarmUp) * 10f * tongueSnap;
                 }
 
                 //blink animation
@@ -2722,7 +2720,6 @@ namespace LizardCustomizer
                 {
                     self.lightSource.stayAlive = true;
                     self.lightSource.setPos = new Vector2?(self.head.pos);
-                    float num4 = 1f - Mathf.Pow(0.5f + 0.5f * Mathf.Sin(self.blink * 2f * Mathf.PI), 1.5f + self.lizard.AI.excitement * 1.5f);
                     self.lightSource.setRad = new float?(100f);
                     if (DataManager.configged[index].skinType == 4) //white lizards blindingly white eyes
                     {
@@ -2760,12 +2757,12 @@ namespace LizardCustomizer
                 }
 
                 //legs and body rotation
-                float num5 = 0f;
+                float rotation = 0f;
                 self.legsGrabbing = 0;
                 self.frontLegsGrabbing = 0;
                 self.hindLegsGrabbing = 0;
-                bool flag = true;
-                for (int num6 = 0; num6 < self.limbs.Length; num6++)
+                bool noLimbGripping = true;
+                for (int limbIndex = 0; limbIndex < self.limbs.Length; limbIndex++)
                 {
                     //swimming legs
                     if (self.lizard.Consious && self.lizard.swim > 0.5f)
@@ -2776,32 +2773,32 @@ namespace LizardCustomizer
                         {
                             if (!self.lizard.salamanderLurk)
                             {
-                                Vector2 a = Custom.DirVec(self.drawPositions[2, 0], self.drawPositions[0, 0]);
+                                Vector2 bodyDir = Custom.DirVec(self.drawPositions[2, 0], self.drawPositions[0, 0]);
                                 Vector2 perpendicularVector = Custom.PerpendicularVector(Custom.DirVec(self.drawPositions[2, 0], self.drawPositions[0, 0]));
-                                float num7 = (float)num6 / 4f + self.breath * 1.5f;
-                                self.limbs[num6].vel += a * Mathf.Sin(num7 * Mathf.PI * 2f) * 3f;
-                                if (Mathf.Sin(num7 * Mathf.PI * 2f) > 0f)
+                                float phase = limbIndex / 4f + self.breath * 1.5f;
+                                self.limbs[limbIndex].vel += bodyDir * Mathf.Sin(phase * Mathf.PI * 2f) * 3f;
+                                if (Mathf.Sin(phase * Mathf.PI * 2f) > 0f)
                                 {
-                                    self.limbs[num6].vel *= 0.7f;
-                                    self.limbs[num6].vel += (Custom.ClosestPointOnLine(self.drawPositions[1, 0] - a, self.drawPositions[1, 0] + a, self.limbs[num6].pos) + perpendicularVector * (float)((num6 % 2 != 0) ? 5 : -5) - self.limbs[num6].pos) / 5f;
+                                    self.limbs[limbIndex].vel *= 0.7f;
+                                    self.limbs[limbIndex].vel += (Custom.ClosestPointOnLine(self.drawPositions[1, 0] - bodyDir, self.drawPositions[1, 0] + bodyDir, self.limbs[limbIndex].pos) + perpendicularVector * ((limbIndex % 2 != 0) ? 5 : -5) - self.limbs[limbIndex].pos) / 5f;
                                 }
                                 else
                                 {
-                                    self.limbs[num6].vel += perpendicularVector * (0.5f + 0.5f * Mathf.Cos(num7 * Mathf.PI * 2f)) * 1.5f * (float)((num6 % 2 != 0) ? 1 : -1);
+                                    self.limbs[limbIndex].vel += perpendicularVector * (0.5f + 0.5f * Mathf.Cos(phase * Mathf.PI * 2f)) * 1.5f * ((limbIndex % 2 != 0) ? 1 : -1);
                                 }
                             }
                         }
                         else
                         {
-                            LizardLimb limb = self.limbs[num6];
-                            limb.vel.x = limb.vel.x + Mathf.Sin(((float)num6 / 4f * (!self.lizard.lizardParams.smoothenLegMovement ? 0.1f : 1f) + self.breath * 2f) * Mathf.PI * 2f) * self.lizard.swim * 0.5f;
+                            LizardLimb limb = self.limbs[limbIndex];
+                            limb.vel.x = limb.vel.x + Mathf.Sin((limbIndex / 4f * (!self.lizard.lizardParams.smoothenLegMovement ? 0.1f : 1f) + self.breath * 2f) * Mathf.PI * 2f) * self.lizard.swim * 0.5f;
                         }
                     }
-                    self.limbs[num6].Update();
-                    if (self.limbs[num6].gripCounter >= self.lizard.lizardParams.limbGripDelay)
+                    self.limbs[limbIndex].Update();
+                    if (self.limbs[limbIndex].gripCounter >= self.lizard.lizardParams.limbGripDelay)
                     {
                         self.legsGrabbing++;
-                        if (num6 < 2)
+                        if (limbIndex < 2)
                         {
                             self.frontLegsGrabbing++;
                         }
@@ -2810,37 +2807,37 @@ namespace LizardCustomizer
                             self.hindLegsGrabbing++;
                         }
                     }
-                    if (self.limbs[num6].gripCounter > 0)
+                    if (self.limbs[limbIndex].gripCounter > 0)
                     {
-                        flag = false;
+                        noLimbGripping = false;
                     }
-                    float num8 = Custom.DistanceToLine(self.limbs[num6].pos, self.limbs[num6].connection.pos, self.limbs[num6].connection.rotationChunk.pos);
+                    float limbSide = Custom.DistanceToLine(self.limbs[limbIndex].pos, self.limbs[limbIndex].connection.pos, self.limbs[limbIndex].connection.rotationChunk.pos);
                     // The front pair is mirrored so both pairs vote the same way for body
                     // rotation.
-                    num8 *= ((num6 <= 1) ? -1f : 1f);
-                    if (Mathf.Abs(num8) > 10f)
+                    limbSide *= ((limbIndex <= 1) ? -1f : 1f);
+                    if (Mathf.Abs(limbSide) > 10f)
                     {
                         //add to rotation to left or right
-                        num5 += Mathf.Sign(num8);
+                        rotation += Mathf.Sign(limbSide);
                     }
                     //flip limbs
-                    self.limbs[num6].flip = Mathf.Lerp(self.limbs[num6].flip, (num8 >= 0f) ? -1f : 1f, 0.3f);
+                    self.limbs[limbIndex].flip = Mathf.Lerp(self.limbs[limbIndex].flip, (limbSide >= 0f) ? -1f : 1f, 0.3f);
                 }
-                num5 = Mathf.Clamp(num5, -1f, 1f);
+                rotation = Mathf.Clamp(rotation, -1f, 1f);
                 if (self.lizard.Consious)
                 {
-                    num5 = Mathf.Lerp(num5, (self.drawPositions[0, 0].x <= self.drawPositions[1, 0].x) ? 1f : -1f, self.lizard.swim);
+                    rotation = Mathf.Lerp(rotation, (self.drawPositions[0, 0].x <= self.drawPositions[1, 0].x) ? 1f : -1f, self.lizard.swim);
                 }
                 self.lastDepthRotation = self.depthRotation;
                 if (!self.lizard.Stunned || self.rotateWhileStunned)
                 {
-                    self.depthRotation = Mathf.Lerp(self.depthRotation, num5, 0.1f);
+                    self.depthRotation = Mathf.Lerp(self.depthRotation, rotation, 0.1f);
                 }
                 self.lastHeadDepthRotation = self.headDepthRotation;
-                float num9 = Vector2.Dot((self.lookPos - self.drawPositions[0, 0]).normalized, (self.head.pos - self.drawPositions[0, 0]).normalized);
-                num9 = Mathf.InverseLerp(0f, 0.6f, Mathf.Abs(num9));
-                self.headDepthRotation = Mathf.Lerp(self.headDepthRotation, self.depthRotation * num9, 0.5f);
-                if (flag)
+                float lookAlign = Vector2.Dot((self.lookPos - self.drawPositions[0, 0]).normalized, (self.head.pos - self.drawPositions[0, 0]).normalized);
+                lookAlign = Mathf.InverseLerp(0f, 0.6f, Mathf.Abs(lookAlign));
+                self.headDepthRotation = Mathf.Lerp(self.headDepthRotation, self.depthRotation * lookAlign, 0.5f);
+                if (noLimbGripping)
                 {
                     self.noGripCounter++;
                 }
@@ -2851,13 +2848,13 @@ namespace LizardCustomizer
                 self.tail[0].connectedPoint = new Vector2?(self.drawPositions[2, 0]);
 
 
-                float num10 = Mathf.Lerp(self.lizard.lizardParams.tailStiffness, 900f, self.showDominance);
+                float tailStiffness = Mathf.Lerp(self.lizard.lizardParams.tailStiffness, 900f, self.showDominance);
                 // While swimming, the tail updates root to tip; walking updates it tip to root.
                 if (self.lizard.Consious && self.lizard.swim > 0.5f && !self.lizard.salamanderLurk) //swimming
                 {
-                    for (int num11 = 0; num11 < self.tail.Length; num11++)
+                    for (int segment = 0; segment < self.tail.Length; segment++)
                     {
-                        self.UpdateTailSegment(num11, num10);
+                        self.UpdateTailSegment(segment, tailStiffness);
                     }
                     //swim body wave
                     if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].swim && !self.lizard.salamanderLurk)
@@ -2871,15 +2868,15 @@ namespace LizardCustomizer
                 }
                 else //walking
                 {
-                    for (int num12 = self.tail.Length - 1; num12 >= 0; num12--)
+                    for (int segment = self.tail.Length - 1; segment >= 0; segment--)
                     {
-                        self.UpdateTailSegment(num12, num10);
+                        self.UpdateTailSegment(segment, tailStiffness);
                     }
                 }
 
                 //head
 
-                Vector2 vector2 = self.head.pos - self.head.lastPos;
+                Vector2 headVel = self.head.pos - self.head.lastPos;
                 self.head.Update();
 
                 if (self.lizard.grasps[0] != null && self.lizard.grasps[0].grabbed is Creature)
@@ -2894,15 +2891,15 @@ namespace LizardCustomizer
                     {
                         dirVec = Vector3.Slerp(dirVec, Custom.DirVec(self.drawPositions[0, 0], self.lizard.room.MiddleOfTile(self.lizard.upcomingConnections[self.lizard.upcomingConnections.Count - 1].destinationCoord)), 0.15f + self.lizard.lizardParams.neckStiffness * 0.15f);
                     }
-                    float num13 = Vector2.Dot(dirVec, Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]));
-                    num13 = Mathf.Clamp(-num13, 0f, 1f);
-                    num13 = 1f - num13;
-                    num13 = Mathf.Pow(num13, 3f);
-                    num13 = 1f - num13;
-                    num13 *= 1f - self.lizard.lizardParams.neckStiffness;
-                    if (num13 > 0f)
+                    float neckBend = Vector2.Dot(dirVec, Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]));
+                    neckBend = Mathf.Clamp(-neckBend, 0f, 1f);
+                    neckBend = 1f - neckBend;
+                    neckBend = Mathf.Pow(neckBend, 3f);
+                    neckBend = 1f - neckBend;
+                    neckBend *= 1f - self.lizard.lizardParams.neckStiffness;
+                    if (neckBend > 0f)
                     {
-                        dirVec = Vector3.Slerp(dirVec, Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]), num13);
+                        dirVec = Vector3.Slerp(dirVec, Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]), neckBend);
                     }
                     self.head.vel += dirVec * Mathf.Lerp(6f, 2f, self.lizard.lizardParams.neckStiffness);
                 }
@@ -2913,9 +2910,9 @@ namespace LizardCustomizer
                 self.head.ConnectToPoint(self.drawPositions[0, 0] + Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]) * 12f * self.lizard.lizardParams.headSize, self.headConnectionRad, false, 0.2f, self.owner.bodyChunks[0].vel, 0.5f, 0.1f);
                 // A head jump of more than 40 units in one tick spawns bubbles: 1 to 5 of them,
                 // depending on speed.
-                if (!Custom.DistLess(self.head.pos, self.head.lastPos + vector2, 40f))
+                if (!Custom.DistLess(self.head.pos, self.head.lastPos + headVel, 40f))
                 {
-                    for (int num14 = 0; num14 < 1 + (int)(Mathf.InverseLerp(10f, 180f, vector2.magnitude) * 4f); num14++)
+                    for (int bubble = 0; bubble < 1 + (int)(Mathf.InverseLerp(10f, 180f, headVel.magnitude) * 4f); bubble++)
                     {
                         if (!self.debugVisualization)
                         {
@@ -2930,7 +2927,7 @@ namespace LizardCustomizer
                 }
                 if (self.lizard.bubble > 0 || self.voiceVisualization > 0.5f)
                 {
-                    for (int num15 = 0; num15 < UnityEngine.Random.Range(1, 1 + (int)(self.BubbleIntensity * 3f)); num15++)
+                    for (int bubble = 0; bubble < UnityEngine.Random.Range(1, 1 + (int)(self.BubbleIntensity * 3f)); bubble++)
                     {
                         if (!self.debugVisualization)
                         {
@@ -2942,58 +2939,58 @@ namespace LizardCustomizer
                 //tongue
                 if (self.lizard.tongue != null)
                 {
-                    for (int num16 = 0; num16 < self.tongue.Length; num16++)
+                    for (int segment = 0; segment < self.tongue.Length; segment++)
                     {
                         if (!self.lizard.tongue.Out)
                         {
-                            self.tongue[num16].pos = self.lizard.tongue.pos;
-                            self.tongue[num16].lastPos = self.lizard.tongue.lastPos;
-                            self.tongue[num16].vel *= 0f;
+                            self.tongue[segment].pos = self.lizard.tongue.pos;
+                            self.tongue[segment].lastPos = self.lizard.tongue.lastPos;
+                            self.tongue[segment].vel *= 0f;
                         }
                         else
                         {
-                            self.tongue[num16].Update();
-                            if (UnityEngine.Random.value < 0.01f && self.tongue[num16].vel.magnitude > 10f)
+                            self.tongue[segment].Update();
+                            if (UnityEngine.Random.value < 0.01f && self.tongue[segment].vel.magnitude > 10f)
                             {
-                                self.lizard.room.AddObject(new WaterDrip(self.tongue[num16].pos, self.tongue[num16].vel * UnityEngine.Random.value, false));
+                                self.lizard.room.AddObject(new WaterDrip(self.tongue[segment].pos, self.tongue[segment].vel * UnityEngine.Random.value, false));
                             }
-                            float num17 = (float)num16 / (float)(self.tongue.Length - 1);
+                            float along = (float)segment / (self.tongue.Length - 1);
                             // 0 at the tongue's middle and 1 at both ends. With 5 segments,
                             // segment 1 gives 0.5.
-                            float num18 = Mathf.Abs((float)num16 - ((float)self.tongue.Length - 1f) / 2f) / (((float)self.tongue.Length - 1f) / 2f);
-                            float num19 = num18;
+                            float fromMiddle = Mathf.Abs(segment - (self.tongue.Length - 1f) / 2f) / ((self.tongue.Length - 1f) / 2f);
+                            float pull = fromMiddle;
                             if (self.lizard.tongue.state == LizardTongue.State.Retracting)
                             {
-                                num19 = 1f;
+                                pull = 1f;
                             }
-                            Vector3 vector3 = Vector3.Slerp(Custom.DirVec(self.drawPositions[0, 0], self.lizard.tongue.graphPos[0]), Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]), Mathf.Pow(1f - num17, 1f + Mathf.Pow(self.lizard.tongue.Stretched, 2f) * 10f) * 0.5f);
-                            Vector2 vector4 = self.drawPositions[0, 0] + new Vector2(vector3.x, vector3.y) * Vector2.Distance(self.drawPositions[0, 0], self.lizard.tongue.graphPos[0]) * num17;
-                            self.tongue[num16].pos = Vector2.Lerp((self.tongue[num16]).pos, vector4, Mathf.Max(self.lizard.tongue.Stretched * 0.05f + self.lizard.tongue.SuperStretched * 0.2f, Mathf.Pow(num19, 3f)));
-                            (self.tongue[num16]).vel += (vector4 - (self.tongue[num16]).pos) * (self.lizard.tongue.Stretched * 0.2f + self.lizard.tongue.SuperStretched * 0.3f);
+                            Vector3 tongueDir = Vector3.Slerp(Custom.DirVec(self.drawPositions[0, 0], self.lizard.tongue.graphPos[0]), Custom.DirVec(self.drawPositions[1, 0], self.drawPositions[0, 0]), Mathf.Pow(1f - along, 1f + Mathf.Pow(self.lizard.tongue.Stretched, 2f) * 10f) * 0.5f);
+                            Vector2 target = self.drawPositions[0, 0] + new Vector2(tongueDir.x, tongueDir.y) * Vector2.Distance(self.drawPositions[0, 0], self.lizard.tongue.graphPos[0]) * along;
+                            self.tongue[segment].pos = Vector2.Lerp(self.tongue[segment].pos, target, Mathf.Max(self.lizard.tongue.Stretched * 0.05f + self.lizard.tongue.SuperStretched * 0.2f, Mathf.Pow(pull, 3f)));
+                            self.tongue[segment].vel += (target - self.tongue[segment].pos) * (self.lizard.tongue.Stretched * 0.2f + self.lizard.tongue.SuperStretched * 0.3f);
                             // Types 3 and 1 get a thin tongue. Type 4 gets a thick, bulbous tip;
                             // type 2 gets a medium one. Other values keep orig's radius.
                             if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].tongueType == 3 || DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].tongueType == 1)
                             {
-                                (self.tongue[num16]).rad = (2f + Mathf.Lerp(3f, 1f, num18) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.5f))) / (1f + num17 * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 0.5f * (1f - num18));
+                                self.tongue[segment].rad = (2f + Mathf.Lerp(3f, 1f, fromMiddle) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.5f))) / (1f + along * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 0.5f * (1f - fromMiddle));
                             }
                             else if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].tongueType == 4)
                             {
-                                (self.tongue[num16]).rad = (2f + 0.75f * (1f - self.lizard.tongue.CombinedStretched) + Mathf.Lerp(8f, 1f, num18) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.5f))) / (1f + num17 * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 3f * (1f - num18));
+                                self.tongue[segment].rad = (2f + 0.75f * (1f - self.lizard.tongue.CombinedStretched) + Mathf.Lerp(8f, 1f, fromMiddle) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.5f))) / (1f + along * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 3f * (1f - fromMiddle));
                             }
                             else if (DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].tongueType == 2)
                             {
-                                (self.tongue[num16]).rad = (3f + 0.5f * (1f - self.lizard.tongue.CombinedStretched) + Mathf.Lerp(8f, 1f, num18) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.3f))) / (1f + num17 * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 2f * (1f - num18));
+                                self.tongue[segment].rad = (3f + 0.5f * (1f - self.lizard.tongue.CombinedStretched) + Mathf.Lerp(8f, 1f, fromMiddle) * (1f - Mathf.Pow(self.lizard.tongue.CombinedStretched, 0.3f))) / (1f + along * 0.5f + (self.lizard.tongue.SuperStretched + 0.5f) * 2f * (1f - fromMiddle));
                             }
-                            (self.tongue[num16]).PushOutOfTerrain(self.lizard.room, self.lizard.mainBodyChunk.pos);
+                            self.tongue[segment].PushOutOfTerrain(self.lizard.room, self.lizard.mainBodyChunk.pos);
                         }
                     }
                 }
                 //body shake when making sound
                 if (self.voiceVisualization > 0.2f)
                 {
-                    for (int num20 = 0; num20 < 3; num20++)
+                    for (int chunk = 0; chunk < 3; chunk++)
                     {
-                        self.drawPositions[num20, 0] += Custom.RNV() * 8f * Mathf.Pow(Mathf.InverseLerp(0.2f, 1f, self.voiceVisualization), 0.5f) / (float)(1 + num20);
+                        self.drawPositions[chunk, 0] += Custom.RNV() * 8f * Mathf.Pow(Mathf.InverseLerp(0.2f, 1f, self.voiceVisualization), 0.5f) / (1 + chunk);
                     }
                 }
             }
@@ -3026,11 +3023,11 @@ namespace LizardCustomizer
                 return self.palette.blackColor; // color body
             }
             //if tail
-            float num = Mathf.InverseLerp(self.bodyLength / self.BodyAndTailLength, 1f, f);
+            float tailPos = Mathf.InverseLerp(self.bodyLength / self.BodyAndTailLength, 1f, f);
             // Tail coloration starts at tailColorationStart along the tail and is full by 95%.
-            float num2 = Mathf.Clamp(Mathf.InverseLerp(self.lizard.lizardParams.tailColorationStart, 0.95f, num), 0f, 1f);
-            num2 = Mathf.Pow(num2, self.lizard.lizardParams.tailColorationExponent) * self.iVars.tailColor;
-            return Color.Lerp(self.palette.blackColor, self.effectColor, num2);
+            float coloration = Mathf.Clamp(Mathf.InverseLerp(self.lizard.lizardParams.tailColorationStart, 0.95f, tailPos), 0f, 1f);
+            coloration = Mathf.Pow(coloration, self.lizard.lizardParams.tailColorationExponent) * self.iVars.tailColor;
+            return Color.Lerp(self.palette.blackColor, self.effectColor, coloration);
         }
 
         public static Color LizardGraphics_DynamicBodyColor(On.LizardGraphics.orig_DynamicBodyColor orig, LizardGraphics self, float f)
@@ -3092,12 +3089,12 @@ namespace LizardCustomizer
             //colors
             for (int side_o_in = 0; side_o_in < 2; side_o_in ++)
             {
-                float num = 0.06f + 0.12f * side_o_in;
+                float bodyPos = 0.06f + 0.12f * side_o_in;
                 for (int im_o_out = 0; im_o_out < 2; im_o_out ++)
                 {
                     // Ring colours are sampled near the head: 0.06 for the outer ring and 0.18 for
                     // the inner one.
-                    sLeaser.sprites[self.RingSprite(side_o_in, im_o_out, 1)].color = self.lGraphics.BodyColor(num);
+                    sLeaser.sprites[self.RingSprite(side_o_in, im_o_out, 1)].color = self.lGraphics.BodyColor(bodyPos);
                 }
             }
         }
@@ -3106,11 +3103,11 @@ namespace LizardCustomizer
         public static void LizardCosmetics_SpineSpikes_DrawSprites(On.LizardCosmetics.SpineSpikes.orig_DrawSprites orig, LizardCosmetics.SpineSpikes self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
         {
             orig(self, sLeaser, rCam, timeStacker, camPos);
-            for (int num = self.startSprite + self.bumps - 1; num >= self.startSprite; num--)
+            for (int sprite = self.startSprite + self.bumps - 1; sprite >= self.startSprite; sprite--)
             {
-                float t = Mathf.InverseLerp((float)self.startSprite, (float)(self.startSprite + self.bumps - 1), (float)num);
+                float t = Mathf.InverseLerp(self.startSprite, self.startSprite + self.bumps - 1, sprite);
                 // Spikes take the body colour along the spine, from 5% to the spine's end.
-                sLeaser.sprites[num].color = self.lGraphics.BodyColor(Mathf.Lerp(0.05f, self.spineLength / self.lGraphics.BodyAndTailLength, t));
+                sLeaser.sprites[sprite].color = self.lGraphics.BodyColor(Mathf.Lerp(0.05f, self.spineLength / self.lGraphics.BodyAndTailLength, t));
             }
         }
 
@@ -3132,7 +3129,7 @@ namespace LizardCustomizer
         //SOUND
         public static SoundID LizardVoice_GetMyVoiceTrigger(On.LizardVoice.orig_GetMyVoiceTrigger orig, LizardVoice self)
         {
-            string stressedValue = DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].voice;
+            string voice = DataManager.configged[DataManager.IndexOfType(self.lizard.Template.type)].voice;
             // Voice sounds are looked up by name for variants A–E. Names that do not parse become
             // SoundID.None.
             string[] vocalVariants = {"A", "B", "C", "D", "E"};
@@ -3142,7 +3139,7 @@ namespace LizardCustomizer
                 SoundID vocalVariant;
                 try
                 {
-                    vocalVariant = RWCustom.Custom.ParseEnum<SoundID>("Lizard_Voice_" + stressedValue + "_" + vocalVariants[i]);
+                    vocalVariant = RWCustom.Custom.ParseEnum<SoundID>("Lizard_Voice_" + voice + "_" + vocalVariants[i]);
                 }
                 catch
                 {
