@@ -1637,7 +1637,7 @@ namespace LizardCustomizer
             DataManager.configged[index].jawOpenLowerJawFac = jawOpenLowerJawFac.valueFloat / jawOpenLowerJawFac.divBy;
             DataManager.configged[index].jawOpenMoveJawsApart = jawOpenMoveJawsApart.valueFloat / jawOpenMoveJawsApart.divBy;
             // Eleven slots, matching the sizes of cosmeticChances and cosmeticMultis.
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < cosmeticChances.Length; i++)
             {
                 DataManager.configged[index].cosmeticChance[i] = cosmeticChances[i];
                 DataManager.configged[index].cosmeticMulti[i] = cosmeticMultis[i];
@@ -1646,7 +1646,7 @@ namespace LizardCustomizer
             DataManager.configged[index].voice = voice.value;
             // The holder slots 0..4 map to config slots 1..5, and config slot 0 is never written
             // here. Percentages become factors, so a slider at 150 stores 1.5.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < movementHolder.Length; i++)
             {
                 DataManager.configged[index].allowTerrainSpeeds[i + 1] = movementHolder[i].allow;
                 DataManager.configged[index].terrainSpeedsSpeed[i + 1] = movementHolder[i].speed / 100f;
@@ -1840,7 +1840,7 @@ namespace LizardCustomizer
             jawOpenAngle.valueInt = Mathf.RoundToInt(DataManager.configged[index].jawOpenAngle * jawOpenAngle.divBy);
             jawOpenLowerJawFac.valueInt = Mathf.RoundToInt(DataManager.configged[index].jawOpenLowerJawFac * jawOpenLowerJawFac.divBy);
             jawOpenMoveJawsApart.valueInt = Mathf.RoundToInt(DataManager.configged[index].jawOpenMoveJawsApart * jawOpenMoveJawsApart.divBy);
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < cosmeticChances.Length; i++)
             {
                 cosmeticChances[i] = DataManager.configged[index].cosmeticChance[i];
                 cosmeticMultis[i] = DataManager.configged[index].cosmeticMulti[i];
@@ -1873,7 +1873,7 @@ namespace LizardCustomizer
             canExitLounge.valueBool = DataManager.configged[index].canExitLounge;
             // Config slot i+1 goes into holder slot i, and factors become percentages: 1.5 loads
             // as 150.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < movementHolder.Length; i++)
             {
                 movementHolder[i].allow = DataManager.configged[index].allowTerrainSpeeds[i + 1];
                 movementHolder[i].speed = Mathf.RoundToInt(DataManager.configged[index].terrainSpeedsSpeed[i + 1] * 100f);

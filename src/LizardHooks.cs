@@ -3134,7 +3134,7 @@ namespace LizardCustomizer
             // SoundID.None.
             string[] vocalVariants = {"A", "B", "C", "D", "E"};
             List<SoundID> workingVariants = new List<SoundID>();
-            for (int i = 0; i < 5; i ++)
+            for (int i = 0; i < vocalVariants.Length; i ++)
             {
                 SoundID vocalVariant;
                 try
