@@ -736,7 +736,6 @@ namespace LizardCustomizer
                 using FileStream loadFile = File.Open(home, FileMode.Open);
                 Debug.Log("Load " + fileName);
                 LizardConfig returnFile = bf.Deserialize(loadFile) as LizardConfig;
-                loadFile.Close();
                 returnFile.templateName = fileName;
                 if (returnFile.version != LizardCustomizer.version)
                 {
